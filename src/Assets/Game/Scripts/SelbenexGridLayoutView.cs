@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SelbenexGridLayoutView : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

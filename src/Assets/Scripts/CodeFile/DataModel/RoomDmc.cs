@@ -1,0 +1,5 @@
+[System.Serializable]
+public class RoomDmc  {
+    public string RoomName;
+    public string[] DmcProps;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Selbenex;
+
+public class WeekPoolManager : SelbenexMonobehaviour
+{
+
+    public override bool NeedCachedToPool {get { return true; }}
+
+}

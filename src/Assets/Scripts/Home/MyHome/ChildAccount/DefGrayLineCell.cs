@@ -1,0 +1,7 @@
+using UnityEngine;
+using Selbenex;
+
+public class DefGrayLineCell : SelbenexCachedListViewItem
+{
+
+}

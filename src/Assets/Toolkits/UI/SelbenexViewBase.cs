@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Selbenex
+{
+	public class SelbenexViewBase : SelbenexMonobehaviour
+	{
+				
+	}
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Selbenex;
+
+public class SystemMsgLoadMore : SelbenexView
+{
+	private void Start()
+	{
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Selbenex;
+using LitJson;
+
+public class LDMessegeActivity : SelbenexView
+{
+
+
+    public LDMessegeActivity()
+    {
+
+    }
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+
+}
