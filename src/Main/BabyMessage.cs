@@ -47,7 +47,7 @@ public class BabyMessage : SelbenexMonobehaviour {
     //宝宝消息队列
     public bool isMove = true;
 
-    public void Say(string something, UnityAction<object> onClickedText, object data = null) {
+    public void Say(string something, UnityAction<object> onClickedText = null, object data = null) {
         if (!isMove)
             return;
         mMessageQueue.Add(new Message(something, onClickedText, data));

@@ -4,7 +4,6 @@ using Selbenex;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using SimpleJSON;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using System;

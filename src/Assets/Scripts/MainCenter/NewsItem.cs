@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using LitJson;
-using ScrollRectExam;
 using UnityEngine;
 using Selbenex;
 using DG.Tweening;

@@ -49,7 +49,7 @@ public class SelbenexHorizontalListViewCenter : SelbenexView,IEndDragHandler
     protected int mLastVisibleStartIndex = -1;
     protected int mLastVisibleEndIndex = -1;
 
-    protected ListViewStatus mListViewStatus = ListViewStatus.NORMAL;
+    protected ListViewStatus mListViewStatus = ListViewStatus.Normal;
     private GameObject mChildPrefab;
     protected UnityAction mHeaderPullEvent;
     protected UnityAction mFooterPullEvent;

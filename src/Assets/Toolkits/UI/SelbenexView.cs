@@ -14,7 +14,7 @@ namespace Selbenex
         const float TRANSTION_SHORT_DURATION = 0.2f;
         const float TRANSTION_LONG_DURATION = 0.4f;
 
-        public virtual void OnTransition(Transition transition, ViewOperation operation, AnimationCurve ac, object data, object result)
+        public virtual void OnTransition(Transition transition, ViewOperation operation, AnimationCurve ac, object data = null, object result = null)
         {
             mData = data;
             mResult = result;
@@ -94,7 +94,7 @@ namespace Selbenex
             ApplicationManager.inst.CurrentEventSystem.enabled = true; //恢复输入
         }
 
-        public virtual void OnMaskTransiton(GameObject go, Transition transition, ViewOperation operation, AnimationCurve ac, object data, object result)
+        public virtual void OnMaskTransiton(GameObject go, Transition transition, ViewOperation operation, AnimationCurve ac, object data, object result = null)
         {
             mData = data;
             mResult = result;
@@ -154,7 +154,7 @@ namespace Selbenex
             }
         }
 
-        public virtual void OnViewShown(object data, object result) { }
+        public virtual void OnViewShown(object data, object result = null) { }
 
         public virtual void OnViewHidden() { }
 

@@ -3,12 +3,10 @@ using Selbenex;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using JetBrains.Annotations;
 using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using YbJsonParser;
 using Screen = UnityEngine.Screen;
 
 public class FoodBabyDevelop : SelbenexView, ISelbenexHttpReciever

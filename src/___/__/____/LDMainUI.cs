@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using Selbenex;
 using LitJson;
 using UnityEngine.EventSystems;
-using Diy.DC;
-using Diy.View.PopText;
 
 public class LDMainUI : SelbenexView
 {

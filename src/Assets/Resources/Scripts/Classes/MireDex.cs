@@ -1,5 +1,4 @@
 using Selbenex;
-using Selbenex.Json;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;

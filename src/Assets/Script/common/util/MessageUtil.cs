@@ -141,7 +141,7 @@ public class MessageUtil
         ViewManager.inst.ShowMaskWindow(SelbenexUtil.Instantiate("UIPrefabs/Login/Login"), null, Transition.PushInFromTop, SelbenexTweenCurves.TweenMethod.easeInBack, false);
     }
 
-    public void ConnectRongyun(String rytoken, ISelbenexMessageStatusListener listener)
+    public void ConnectRongyun(String rytoken, ISelbenexMessageStatusListener listener = null)
     {
         OpenMessageReceiveListener();
 

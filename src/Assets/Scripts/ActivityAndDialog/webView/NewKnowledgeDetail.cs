@@ -1,4 +1,3 @@
-using EasyMobile;
 using Selbenex;
 using LitJson;
 using UnityEngine;

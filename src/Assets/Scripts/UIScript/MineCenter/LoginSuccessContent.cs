@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using LitJson;
 using Selbenex;
-using JsonParser;
-using zoom;
 
 public class LoginSuccessContent : MonoBehaviour{
 

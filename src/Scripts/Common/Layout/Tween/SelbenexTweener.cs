@@ -69,7 +69,7 @@ namespace Selbenex
 			posTween.EndCallback = OnAnimationEnd;
 		}
 
-		public static void BeginPosTween(GameObject Target, Vector3 from, Vector3 to, Callback OnAnimationEnd)
+		public static void BeginPosTween(GameObject Target, Vector3 from, Vector3 to, Callback OnAnimationEnd = null)
 		{
 			BeginPosTween(Target,from,to,OnAnimationEnd,1f);
 		}
@@ -132,7 +132,7 @@ namespace Selbenex
 		/// <param name="isLoop"></param>
 		/// <param name="delay"></param>
 		/// <param name="curve"></param>
-		public static void BeginAlphaTween(GameObject Target, float from,float to,Callback OnAnimationEnd, float duration = 1f, bool isLoop = false, float delay = 0f, AnimationCurve curve = null)
+		public static void BeginAlphaTween(GameObject Target, float from,float to,Callback OnAnimationEnd = null, float duration = 1f, bool isLoop = false, float delay = 0f, AnimationCurve curve = null)
 		{
 			SelbenexAlphaTweener alphaTween = Target.GetComponent<SelbenexAlphaTweener>();
 			if (alphaTween == null)

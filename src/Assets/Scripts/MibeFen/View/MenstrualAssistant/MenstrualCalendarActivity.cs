@@ -2,10 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Plugins.Core;
-using DG.Tweening.Plugins.Options;
-using DG.Tweening.Core;
-using DG.Tweening.Core.Enums;
 using Selbenex;
 using LitJson;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using BroadcastManager;
 using Selbenex;
 using LitJson;
 using UnityEngine;
 using UnityEngine.Events;
-using CommonUtil;
 
 
 public class MorningMusic1 : SelbenexView, ISelbenexHttpReciever {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Selbenex;
 using LitJson;
-using BroadcastManager;
 
 public class HospitalToolsItem2 : SelbenexMonobehaviour  {
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 using Selbenex;
 using UnityEngine.UI;
 using DG.Tweening;
