@@ -165,7 +165,7 @@ namespace Player
                 return;
             }
             Text text = t.GetComponent<Text>();
-            if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(Plain(text.text)).Append('"');
+            if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(Plain(text.text)).Append('"');
             InputField input = t.GetComponent<InputField>();
             if (input != null) sb.Append(" [input \"").Append(Plain(input.text)).Append("\"]");
             Toggle toggle = t.GetComponent<Toggle>();

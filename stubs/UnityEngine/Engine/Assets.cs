@@ -11,13 +11,10 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
     public sealed class Texture2D : Texture
     {
         byte[] data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
         // Keeps the bytes and reads the picture's size from a PNG or JPEG header.
         public bool LoadImage(byte[] bytes)
@@ -46,13 +43,7 @@ namespace UnityEngine
             return false;
         }
         static int BigEndian(byte[] b, int i) => (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3];
-        public bool LoadImage(byte[] bytes, bool markNonReadable) => LoadImage(bytes);
         public byte[] EncodeToPNG() => data;
-        public byte[] EncodeToJPG() => data;
-        public byte[] GetRawTextureData() => data;
-        public void Apply() { }
-        public void SetPixel(int x, int y, Color color) { }
-        public Color GetPixel(int x, int y) => Color.white;
     }
 
     public sealed class Sprite : Object
@@ -61,7 +52,6 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
@@ -74,13 +64,6 @@ namespace UnityEngine
             var tex = new Texture2D(100, 100) { name = name };
             return new Sprite { texture = tex, rect = new Rect(0, 0, 100, 100), pivot = new Vector2(50, 50), name = name };
         }
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size * 0.5f;
     }
 
     public sealed class TextAsset : Object
@@ -103,8 +86,6 @@ namespace UnityEngine
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
-        public void SetColor(string name, Color value) { if (name == "_Color") color = value; }
-        public void SetFloat(string name, float value) { }
     }
 
     public class Renderer : Component
@@ -112,14 +93,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
         public Material material { get { return sharedMaterial ?? (sharedMaterial = new Material()); } set { sharedMaterial = value; } }
-        public int sortingOrder { get; set; }
     }
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
-
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
@@ -134,23 +108,10 @@ namespace UnityEngine
     }
     public class PolygonCollider2D : Collider2D
     {
-        public Vector2[] points { get; set; } = new Vector2[0];
     }
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size { get; set; } = Vector2.one;
-    }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public sealed class Camera : Behaviour
     {
         public static Camera main { get; set; }
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 5f;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
-        public float depth { get; set; }
         // Plain composition: screen pixels are world units.
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
@@ -177,9 +138,7 @@ namespace UnityEngine
         bool playing;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying
         {
@@ -200,10 +159,8 @@ namespace UnityEngine
         float pausedAt;
         public void Play() { playing = true; playTime = Time.time - pausedAt; pausedAt = 0f; }
         public void PlayDelayed(float delay) { playing = true; playTime = Time.time + delay; pausedAt = 0f; }
-        public void PlayOneShot(AudioClip c) { }
         public void Stop() { playing = false; pausedAt = 0f; }
         public void Pause() { if (playing) { pausedAt = time; playing = false; } }
-        public void UnPause() => Play();
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -213,7 +170,6 @@ namespace UnityEngine
         internal string state;
         internal float startTime;
         public float normalizedTime => Time.time - startTime; // one second per cycle: no clips in the stand-in
-        public bool IsName(string name) => state == name;
     }
 
     public sealed class Animator : Behaviour
@@ -226,23 +182,14 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters.Remove(name);
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void Play(string stateName) => Play(stateName, -1, 0f);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) { current = new AnimatorStateInfo { state = stateName, startTime = Time.time - normalizedTime }; }
         public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName);
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Play(stateName, layer);
         [Obsolete] public void StopPlayback() { }
-        public void StartPlayback() { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => current;
-    }
-
-    public sealed class AnimationClip : Object
-    {
-        public float length { get; set; } = 1f;
     }
 
     public sealed class AnimationState
@@ -258,8 +205,6 @@ namespace UnityEngine
     public sealed class Animation : Behaviour, System.Collections.IEnumerable
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public bool isPlaying { get; private set; }
         public AnimationState this[string name]
         {
@@ -269,7 +214,7 @@ namespace UnityEngine
                 return s;
             }
         }
-        public bool Play() => Play(clip != null ? clip.name : "");
+        public bool Play() => Play("");
         public bool Play(string animation)
         {
             foreach (var s in states.Values) s.enabled = false;
@@ -358,19 +303,9 @@ namespace UnityEngine
     public class GUIStyle
     {
         public int fontSize { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor alignment { get; set; }
-        public bool wordWrap { get; set; }
-        public GUIStyleState normal { get; set; } = new GUIStyleState();
-    }
-    public class GUIStyleState
-    {
-        public Color textColor { get; set; } = Color.black;
     }
     public static class GUI
     {
-        public static Color color { get; set; } = Color.white;
-        public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
     }
 
@@ -378,8 +313,7 @@ namespace UnityEngine
     {
         readonly string hex;
         Hash128(string hex) { this.hex = hex; }
-        public static Hash128 Parse(string hashString) => new Hash128((hashString ?? "").ToLowerInvariant());
-        public bool isValid => !string.IsNullOrEmpty(hex) && hex.Trim('0').Length > 0;
+        internal static Hash128 Parse(string hashString) => new Hash128((hashString ?? "").ToLowerInvariant());
         public bool Equals(Hash128 o) => (hex ?? "") == (o.hex ?? "");
         public override bool Equals(object o) => o is Hash128 h && Equals(h);
         public override int GetHashCode() => (hex ?? "").GetHashCode();
@@ -401,9 +335,7 @@ namespace UnityEngine
         }
         public Object LoadAsset(string name) => LoadAsset<Object>(name);
         public T[] LoadAllAssets<T>() where T : Object => assets.FindAll(a => a is T).ConvertAll(a => (T)a).ToArray();
-        public string[] GetAllAssetNames() => assets.ConvertAll(a => a.name).ToArray();
         public void Unload(bool unloadAllLoadedObjects) { assets.Clear(); }
-        public static AssetBundle LoadFromMemory(byte[] binary) => new AssetBundle { name = "bundle" };
     }
 
     public class AssetBundleManifest : Object
@@ -411,10 +343,8 @@ namespace UnityEngine
         readonly Dictionary<string, string[]> dependencies = new Dictionary<string, string[]>();
         readonly Dictionary<string, Hash128> hashes = new Dictionary<string, Hash128>();
         internal void Add(string bundle, Hash128 hash, params string[] deps) { hashes[bundle] = hash; dependencies[bundle] = deps; }
-        public string[] GetAllAssetBundles() => new List<string>(hashes.Keys).ToArray();
         public Hash128 GetAssetBundleHash(string assetBundleName) => hashes.TryGetValue(assetBundleName, out var h) ? h : default(Hash128);
         public string[] GetAllDependencies(string assetBundleName) => dependencies.TryGetValue(assetBundleName, out var d) ? d : new string[0];
-        public string[] GetDirectDependencies(string assetBundleName) => GetAllDependencies(assetBundleName);
     }
 
     // The download cache of WWW.LoadFromCacheOrDownload: (url, version) pairs marked as cached.
@@ -425,7 +355,5 @@ namespace UnityEngine
         public static bool IsVersionCached(string url, Hash128 hash) => cached.Contains(url + "#" + hash);
         internal static void MarkAsCached(string url, int version) => cached.Add(url + "#" + version);
         internal static void MarkAsCached(string url, Hash128 hash) => cached.Add(url + "#" + hash);
-        public static bool ClearCache() { cached.Clear(); return true; }
-        public static bool ready => true;
     }
 }

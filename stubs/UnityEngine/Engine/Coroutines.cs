@@ -23,25 +23,10 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone => true;
         public virtual float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -76,15 +61,15 @@ namespace UnityEngine
         {
             get
             {
-                if (finished) return false;
+                if (finished || Time.frameCount <= yieldFrame) return false;
                 switch (waitFor)
                 {
                     case WaitForEndOfFrame _: return false;
-                    case WaitForSeconds _: return Time.timeD >= resumeAt - 1e-6 && Time.frameCount > yieldFrame;
+                    case WaitForSeconds _: return Time.timeD >= resumeAt - 1e-6;
                     case Coroutine c: return c.finished;
                     case AsyncOperation op: return op.isDone;
                     case CustomYieldInstruction cy: return !cy.keepWaiting;
-                    default: return Time.frameCount > yieldFrame;
+                    default: return true;
                 }
             }
         }

@@ -128,14 +128,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var gos = new List<GameObject>();
-            for (Transform tr = rectTransform; tr != null; tr = tr.parent)
-                if (includeInactive || tr.gameObject.activeInHierarchy) gos.Add(tr.gameObject);
-            return Collect<T>(typeof(T), gos);
-        }
-
         static T[] Collect<T>(Type t, IEnumerable<GameObject> gos)
         {
             var list = new List<T>();
@@ -193,17 +185,10 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            var all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
             foreach (var root in UnityHost.Roots())
                 foreach (var go in root.Tree(false))
-                    if (go.tag == tag) list.Add(go);
-            return list.ToArray();
+                    if (go.tag == tag) return go;
+            return null;
         }
     }
 

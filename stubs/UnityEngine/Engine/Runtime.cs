@@ -11,10 +11,7 @@ namespace UnityEngine
         internal static double timeD, realD;
         public static float time => (float)timeD;
         public static float deltaTime => UnityHost.TimeStep * timeScale;
-        public static float unscaledDeltaTime => UnityHost.TimeStep;
-        public static float unscaledTime => (float)realD;
         public static float realtimeSinceStartup => (float)realD;
-        public static float timeSinceLevelLoad => (float)timeD;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -35,19 +32,11 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Write(LogType.Error, message?.ToString() ?? "Null");
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e) => Write(LogType.Exception, e.ToString(), e.StackTrace ?? "");
         public static void LogException(Exception e, Object context) => LogException(e);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, "Assertion failed: " + message); }
-        public static bool isDebugBuild => true;
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, Unknown = 43 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -56,20 +45,8 @@ namespace UnityEngine
         internal static void Report(string message, string stack, LogType type) => logMessageReceived?.Invoke(message, stack, type);
 
         public static string persistentDataPath { get { Directory.CreateDirectory(UnityHost.DataPath); return UnityHost.DataPath; } }
-        public static string temporaryCachePath => Path.Combine(UnityHost.DataPath, "cache");
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string version => UnityHost.Version;
-        public static string identifier => "com.selbenex.app";
-        public static string productName => "Selbenex";
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static int targetFrameRate { get; set; } = 30;
-        public static bool runInBackground { get; set; }
         public static void OpenURL(string url)
         {
             Console.Error.WriteLine("OpenURL " + url);
@@ -84,22 +61,17 @@ namespace UnityEngine
     {
         public static int width => 750;
         public static int height => 1334;
-        public static float dpi => 326f;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static bool autorotateToPortrait { get; set; } = true;
         public static bool autorotateToPortraitUpsideDown { get; set; }
         public static bool autorotateToLandscapeLeft { get; set; }
         public static bool autorotateToLandscapeRight { get; set; }
-        public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; } = true;
     }
 
     public static class SystemInfo
     {
         public static string deviceModel => "StandIn Phone";
-        public static string deviceName => "StandIn";
         public static string deviceUniqueIdentifier => "standin-device-0001";
-        public static string operatingSystem => "Android OS 10 / API-29";
     }
 
     // Values live in PlayerPrefs.json under Application.persistentDataPath, written on every change.
@@ -159,11 +131,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     // No touch screen: the player drives the UI through UnityHost.Click / UnityHost.Type.
@@ -171,11 +140,6 @@ namespace UnityEngine
     {
         public static int touchCount => 0;
         public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException(nameof(index), "no touches"); }
-        public static Vector3 mousePosition => Vector3.zero;
-        public static bool multiTouchEnabled { get; set; }
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
     }
 
     public static class RenderSettings
@@ -186,11 +150,7 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public int value;
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }
 
     public class UnityException : Exception
@@ -213,13 +173,6 @@ namespace UnityEngine
         public readonly float min, max;
         public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
     }
-    public sealed class TooltipAttribute : PropertyAttribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-    public sealed class TextAreaAttribute : PropertyAttribute { }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -228,8 +181,4 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
 }

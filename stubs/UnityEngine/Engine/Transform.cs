@@ -31,25 +31,18 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 inParent = localPos + localRot * Vector3.Scale(localScl, p);
             return parentT == null ? inParent : parentT.TransformPoint(inParent);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = parentT == null ? p : parentT.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(localRot) * (inParent - localPos);
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
@@ -57,14 +50,8 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRot = localRot * Quaternion.Euler(eulers);
             else rotation = Quaternion.Euler(eulers) * rotation;
         }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 t, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) position += TransformDirection(t); else position += t;
-        }
 
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-        public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
         [System.Obsolete("use childCount")]
         public int GetChildCount() => children.Count;
@@ -92,13 +79,6 @@ namespace UnityEngine
             }
             if (gameObject.live && wasActive != gameObject.activeInHierarchy) UnityHost.Refresh(gameObject);
         }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentT) if (ReferenceEquals(t, p)) return true;
-            return false;
-        }
-
         public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
@@ -126,7 +106,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public Transform FindChild(string n) => Find(n);
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
@@ -139,7 +118,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
@@ -149,17 +127,6 @@ namespace UnityEngine
         // The anchored position is kept as the local position (no anchor layout in the stand-in).
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
-            set { Vector2 max = offsetMax; sizeDelta = max - value; anchoredPosition = value + Vector2.Scale(sizeDelta, pivot); }
-        }
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-            set { Vector2 min = offsetMin; sizeDelta = value - min; anchoredPosition = min + Vector2.Scale(sizeDelta, pivot); }
-        }
-
         Vector2 ParentSize => parentT is RectTransform p ? p.rect.size : Vector2.zero;
         public Rect rect
         {
@@ -176,7 +143,6 @@ namespace UnityEngine
             sd[i] = size - ParentSize[i] * (anchorMax[i] - anchorMin[i]);
             sizeDelta = sd;
         }
-        public void ForceUpdateRectTransforms() { }
 
         internal override void CopyFrom(Transform src)
         {

@@ -10,25 +10,21 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    // Listeners are called in the order they were added; an exception in one is logged and the others still run.
+    // Listeners are called in the order they were added; as in Unity, an exception goes to Invoke's caller
+    // (the event system logs it for a tap).
     [Serializable]
     public abstract class UnityEventBase
     {
         readonly List<Delegate> listeners = new List<Delegate>();
 
         protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
-        protected void Remove(Delegate d) { int i = listeners.LastIndexOf(d); if (i >= 0) listeners.RemoveAt(i); }
+        protected void Remove(Delegate d) { listeners.RemoveAll(x => x.Equals(d)); }
         public void RemoveAllListeners() => listeners.Clear();
         public int GetPersistentEventCount() => 0;
-        internal int ListenerCount => listeners.Count;
 
         protected void Fire(Action<Delegate> call)
         {
-            foreach (var d in listeners.ToArray())
-            {
-                try { call(d); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
+            foreach (var d in listeners.ToArray()) call(d);
         }
     }
 

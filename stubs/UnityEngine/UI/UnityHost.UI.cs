@@ -48,7 +48,8 @@ namespace UnityEngine
                 Debug.LogError("UnityHost.Type: no active, interactable InputField on " + (go != null ? go.name : "null"));
                 return;
             }
-            field.HostType(text);
+            try { field.HostType(text); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         // Runs the action on the enabled components of the nearest object from go upwards that has one; returns that object.
@@ -69,7 +70,8 @@ namespace UnityEngine
                 Behaviour b = c as Behaviour;
                 if (b != null && !b.isActiveAndEnabled) continue;
                 any = true;
-                action(handler);
+                try { action(handler); }
+                catch (Exception e) { Debug.LogException(e); }   // like Unity's event system
             }
             return any;
         }

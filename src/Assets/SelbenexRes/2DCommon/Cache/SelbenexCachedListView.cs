@@ -235,6 +235,7 @@ namespace Selbenex
                 itemGameObject = GameObject.Instantiate(mItemPrefab);
             }
 
+            itemGameObject.name = mItemPrefab.name + "_" + index;
             var itemTransform = itemGameObject.transform;
             itemTransform.SetParent(this.mContentTransform);
             itemTransform.localScale = Vector3.one;
