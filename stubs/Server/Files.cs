@@ -19,7 +19,7 @@ namespace ServerStandIn
             return string.IsNullOrEmpty(v) ? c[key] : v;
         }
 
-        /// <summary>Keeps every file part; answers each file's id and URL (on the host it was sent to), objectId/fileType from the form or action.</summary>
+        /// <summary>Keeps every file part; answers each file's id and URL as data.imgs[i].file_id/imgurl (what the upload screens read) (on the host it was sent to), objectId/fileType from the form or action.</summary>
         static Reply Upload(Call c)
         {
             if (c.Form == null || c.Form.Files.Count == 0) return Reply.No("请选择要上传的文件");
@@ -33,9 +33,9 @@ namespace ServerStandIn
                 c.Store.Files[s.Name] = s;
                 string url = "http://" + c.Http.Request.Host + "/upload/" + s.Name;
                 ServerApp.Log("stored " + f.FileName + " (" + s.Bytes.Length + " bytes) as " + url);
-                list.Add(new JsonObject { ["file_id"] = s.Id, ["url"] = url, ["object_id"] = s.ObjectId, ["file_type"] = s.FileType });
+                list.Add(new JsonObject { ["file_id"] = s.Id, ["imgurl"] = url, ["object_id"] = s.ObjectId, ["file_type"] = s.FileType });
             }
-            return Reply.Ok(new JsonObject { ["file_id"] = list[0]["file_id"].DeepClone(), ["url"] = list[0]["url"].DeepClone(), ["list"] = list }, "上传成功");
+            return Reply.Ok(new JsonObject { ["imgs"] = list }, "上传成功");
         }
 
         /// <summary>GET upload/[mini/|midd/]NAME: the stored bytes (every size is the original).</summary>
