@@ -333,7 +333,7 @@ namespace Selbenex
         /// </summary>
         /// <param name="go"></param>
         public void HideMaskWindow(GameObject go, object result = null, Transition trans = Transition.PushOutToTop,
-            AnimationCurve curve = null, bool isResumeAnimation = true, bool OnViewShown = true)
+            AnimationCurve defaultTweenMethod = null, bool isResumeAnimation = true, bool OnViewShown = true)
         {
             if (go.transform.childCount == 1)
             {
@@ -350,9 +350,9 @@ namespace Selbenex
                     GameObject child = go.transform.GetChild(0).gameObject;
                     float buffer = 0.2f;
                     //离开动画
-                    if (curve != null)
+                    if (defaultTweenMethod != null)
                     {
-                        if (curve != SelbenexTweenCurves.TweenMethod.Linear && trans != Transition.Popup)
+                        if (defaultTweenMethod != SelbenexTweenCurves.TweenMethod.Linear && trans != Transition.Popup)
                         {
                             //非线性速度，需要转换成0.4s否则很不舒服，显得特别的快或者慢
                             buffer = 0.4f;
@@ -364,11 +364,11 @@ namespace Selbenex
 
                     if (OnViewShown)
                     {
-                        selbenexView.OnMaskTransiton(child, trans, ViewOperation.Hide, curve, null, result);
+                        selbenexView.OnMaskTransiton(child, trans, ViewOperation.Hide, defaultTweenMethod, null, result);
                     }
                     else
                     {
-                        selbenexView.OnMaskTransiton(child, trans, ViewOperation.OnlyHide, curve, null, result);
+                        selbenexView.OnMaskTransiton(child, trans, ViewOperation.OnlyHide, defaultTweenMethod, null, result);
                     }
 
                     selbenexView.OnViewHidden();

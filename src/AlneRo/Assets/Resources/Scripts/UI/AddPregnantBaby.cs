@@ -126,7 +126,7 @@ public class AddPregnantBaby : SelbenexView,ISelbenexHttpReciever
     }
     void CloseMe()
     {
-        ViewManager.inst.HideMaskWindow(this.gameObject, curve: SelbenexTweenCurves.TweenMethod.Linear);
+        ViewManager.inst.HideMaskWindow(this.gameObject, defaultTweenMethod: SelbenexTweenCurves.TweenMethod.Linear);
     }
 
 
