@@ -67,7 +67,7 @@ public class RuleTests
         content.transform.SetParent(viewport.transform);
         scroll.viewport = viewport.GetComponent<RectTransform>();
         scroll.content = content.GetComponent<RectTransform>();
-        root.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 1000);
+        viewport.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 1000);
         SelbenexCachedListView list = root.AddComponent<SelbenexCachedListView>();
         GameObject cell = new GameObject("DateText");
         cell.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 80);

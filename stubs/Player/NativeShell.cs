@@ -29,7 +29,6 @@ namespace Player
         readonly List<NativeCall> pending = new List<NativeCall>();
         readonly Queue<string[]> answers = new Queue<string[]>(); // receiver, function, json
 
-        public int PendingCount { get { return pending.Count; } }
         public bool HasAnswersDue { get { return answers.Count > 0; } }
 
         public object Call(string method, object[] args, Type returnType)

@@ -37,7 +37,6 @@ public class WebViewObject : MonoBehaviour
 
     public void SetMargins(int left, int top, int right, int bottom) { marginLeft = left; marginTop = top; marginRight = right; marginBottom = bottom; }
     public void SetVisibility(bool v) { visibility = v; }
-    public bool GetVisibility() { return visibility; }
     public bool CanGoBack() { return history.Count > 1; }
 
     public void GoBack()

@@ -43,7 +43,6 @@ namespace UnityEngine
             return false;
         }
         static int BigEndian(byte[] b, int i) => (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3];
-        public byte[] EncodeToPNG() => data;
     }
 
     public sealed class Sprite : Object
@@ -96,7 +95,6 @@ namespace UnityEngine
     }
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         // No physics: the point is tested against the object's rectangle.
         public virtual bool OverlapPoint(Vector2 point)
         {
@@ -114,7 +112,6 @@ namespace UnityEngine
         public static Camera main { get; set; }
         // Plain composition: screen pixels are world units.
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
     }
 
     public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
@@ -122,13 +119,8 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; set; }
-        public int samples { get; set; }
-        public int frequency { get; set; } = 44100;
-        public int channels { get; set; } = 2;
         [Obsolete("use loadState")]
         public bool isReadyToPlay => true;
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
     }
 
     // Playing advances `time` with the frames; it stops at the clip's end unless it loops.
@@ -223,7 +215,6 @@ namespace UnityEngine
             isPlaying = true;
             return true;
         }
-        public bool IsPlaying(string name) => isPlaying && states.TryGetValue(name, out var s) && s.enabled;
         public void Stop() { isPlaying = false; foreach (var s in states.Values) { s.enabled = false; s.time = 0f; } }
         public void Stop(string name) { if (states.TryGetValue(name, out var s)) { s.enabled = false; s.time = 0f; } }
         public System.Collections.IEnumerator GetEnumerator() => states.Values.GetEnumerator();
@@ -246,13 +237,6 @@ namespace UnityEngine
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time)); }
         public int length => keys.Length;
         public Keyframe this[int index] => keys[index];
-        public int AddKey(float time, float value)
-        {
-            var list = new List<Keyframe>(keys) { new Keyframe(time, value) };
-            list.Sort((a, b) => a.time.CompareTo(b.time));
-            keys = list.ToArray();
-            return list.FindIndex(k => k.time == time);
-        }
         public float Evaluate(float time)
         {
             if (keys.Length == 0) return 0f;
@@ -265,9 +249,6 @@ namespace UnityEngine
                 }
             return keys[keys.Length - 1].value;
         }
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) => Linear(timeStart, valueStart, timeEnd, valueEnd);
     }
 
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) => go.tag == t;
 
         public Component GetComponent(Type type) => go.GetComponent(type);
         public Component GetComponent(string type) => go.GetComponent(type);
@@ -70,9 +69,5 @@ namespace UnityEngine
             if (repeatRate <= 0f) { Debug.LogError("InvokeRepeating: repeat rate must be > 0"); return; }
             UnityHost.AddInvoke(this, methodName, time, repeatRate);
         }
-        public void CancelInvoke() => UnityHost.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => UnityHost.CancelInvokes(this, methodName);
-        public bool IsInvoking() => UnityHost.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => UnityHost.IsInvoking(this, methodName);
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
         public bool activeInHierarchy => activeFlag && (rectTransform.parent == null || rectTransform.parent.gameObject.activeInHierarchy);
         [Obsolete("use SetActive / activeSelf / activeInHierarchy")]
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get { return objName; } set { objName = value ?? ""; } }
-        public int GetInstanceID() => instanceId;
         internal void NewId() { instanceId = System.Threading.Interlocked.Increment(ref nextId); }
         public override string ToString() => name + " (" + GetType().Name + ")";
         public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;

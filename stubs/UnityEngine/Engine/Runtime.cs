@@ -8,10 +8,9 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double timeD, realD;
+        internal static double timeD;
         public static float time => (float)timeD;
         public static float deltaTime => UnityHost.TimeStep * timeScale;
-        public static float realtimeSinceStartup => (float)realD;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -20,11 +19,10 @@ namespace UnityEngine
 
     public static class Debug
     {
-        static void Write(LogType type, string message, string stack = "")
+        static void Write(LogType type, string message)
         {
             string prefix = type == LogType.Log ? "" : type == LogType.Warning ? "WARNING: " : type == LogType.Exception ? "EXCEPTION: " : "ERROR: ";
             Console.Error.WriteLine(prefix + message);
-            Application.Report(message, stack, type);
         }
         public static void Log(object message) => Write(LogType.Log, message?.ToString() ?? "Null");
         public static void Log(object message, Object context) => Log(message);
@@ -32,7 +30,7 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Write(LogType.Error, message?.ToString() ?? "Null");
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception e) => Write(LogType.Exception, e.ToString(), e.StackTrace ?? "");
+        public static void LogException(Exception e) => Write(LogType.Exception, e.ToString());
         public static void LogException(Exception e, Object context) => LogException(e);
     }
 
@@ -40,9 +38,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-        internal static void Report(string message, string stack, LogType type) => logMessageReceived?.Invoke(message, stack, type);
 
         public static string persistentDataPath { get { Directory.CreateDirectory(UnityHost.DataPath); return UnityHost.DataPath; } }
         public static string version => UnityHost.Version;
@@ -50,7 +45,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Console.Error.WriteLine("OpenURL " + url);
-            UnityHost.LastOpenedUrl = url;
         }
         public static void Quit() { UnityHost.QuitRequested = true; }
     }
@@ -71,7 +65,6 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel => "StandIn Phone";
-        public static string deviceUniqueIdentifier => "standin-device-0001";
     }
 
     // Values live in PlayerPrefs.json under Application.persistentDataPath, written on every change.
@@ -111,20 +104,11 @@ namespace UnityEngine
         }
 
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, new Dictionary<string, float> { { "f", value } });
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) =>
             Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) =>
-            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) =>
-            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Object && v.TryGetProperty("f", out var f) ? f.GetSingle() : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }

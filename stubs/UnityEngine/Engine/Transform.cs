@@ -79,7 +79,6 @@ namespace UnityEngine
             }
             if (gameObject.live && wasActive != gameObject.activeInHierarchy) UnityHost.Refresh(gameObject);
         }
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (parentT == null) return;

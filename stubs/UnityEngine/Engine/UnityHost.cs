@@ -25,7 +25,6 @@ namespace UnityEngine
         public static string ResourcesRoot { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static bool QuitRequested { get; set; }
         public static string SceneName { get; set; } = "Start";
-        public static string LastOpenedUrl { get; set; }
         internal static string DataPath { get; private set; } = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
         internal static string Version { get; private set; } = "1.0.0";
 
@@ -76,7 +75,6 @@ namespace UnityEngine
             foreach (var d in toDestroy.ToArray())
                 if (d.Value <= Time.timeD + 1e-6) { toDestroy.Remove(d); DestroyNow(d.Key); }
             Time.timeD += Time.deltaTime;
-            Time.realD += TimeStep;
         }
 
         // UnitySendMessage from the native side: the method on the components of the active object of that name.
@@ -186,8 +184,6 @@ namespace UnityEngine
         }
         internal static void CancelInvokes(MonoBehaviour target, string method) =>
             invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Exists(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
 
         // ---- destroy ----
         internal static void ScheduleDestroy(Object obj, float t) => toDestroy.Add(new KeyValuePair<Object, double>(obj, Time.timeD + Math.Max(0f, t)));

@@ -12,11 +12,8 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public bool dragging { get; set; }
         public bool eligibleForClick { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
     }

@@ -11,17 +11,12 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static readonly List<EventSystem> systems = new List<EventSystem>();
-        GameObject selected;
 
         // The most recently enabled event system, as in Unity.
         public static EventSystem current
         {
             get { systems.RemoveAll(e => e == null); return systems.Count > 0 ? systems[systems.Count - 1] : null; }
         }
-
-        public GameObject currentSelectedGameObject { get { return selected; } }
-
-        public void SetSelectedGameObject(GameObject go) { selected = go; }
 
         // True while the scene holds event systems but none of them is enabled (a view transition blocks input so).
         internal static bool InputBlocked

@@ -20,7 +20,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
         protected void Remove(Delegate d) { listeners.RemoveAll(x => x.Equals(d)); }
         public void RemoveAllListeners() => listeners.Clear();
-        public int GetPersistentEventCount() => 0;
 
         protected void Fire(Action<Delegate> call)
         {

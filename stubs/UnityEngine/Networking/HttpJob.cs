@@ -19,7 +19,6 @@ namespace UnityEngine.Networking
         public string error;
         public bool networkError;
         public volatile float downloadProgress;
-        public volatile float uploadProgress;
         volatile bool done;
         public bool isDone { get { return done; } }
         public bool httpError { get { return done && !networkError && (responseCode < 200 || responseCode >= 300); } }
@@ -66,7 +65,6 @@ namespace UnityEngine.Networking
             }
             finally
             {
-                uploadProgress = 1f;
                 downloadProgress = 1f;
                 done = true;
             }
@@ -102,7 +100,6 @@ namespace UnityEngine.Networking
                 }
                 using (HttpResponseMessage response = Client(proxy).SendAsync(request, HttpCompletionOption.ResponseHeadersRead, cts.Token).GetAwaiter().GetResult())
                 {
-                    uploadProgress = 1f;
                     responseCode = (long)response.StatusCode;
                     long? total = response.Content.Headers.ContentLength;
                     using (Stream s = response.Content.ReadAsStreamAsync(cts.Token).GetAwaiter().GetResult())

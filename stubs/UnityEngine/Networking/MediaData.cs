@@ -17,16 +17,13 @@ namespace UnityEngine.Networking
         // WAV: from its header; anything else is taken as 128 kbit/s MP3.
         public static AudioClip Clip(string name, byte[] bytes)
         {
-            int frequency = 44100, channels = 2;
             float seconds = bytes.Length * 8f / 128000f;
             if (bytes.Length >= 44 && bytes[0] == 'R' && bytes[1] == 'I' && bytes[8] == 'W')
             {
-                channels = bytes[22] | (bytes[23] << 8);
-                frequency = bytes[24] | (bytes[25] << 8) | (bytes[26] << 16) | (bytes[27] << 24);
                 int byteRate = bytes[28] | (bytes[29] << 8) | (bytes[30] << 16) | (bytes[31] << 24);
                 seconds = byteRate > 0 ? (bytes.Length - 44f) / byteRate : 0f;
             }
-            return AudioClip.Create(name, (int)(seconds * frequency), channels, frequency, false);
+            return new AudioClip { name = name, length = seconds };
         }
     }
 }

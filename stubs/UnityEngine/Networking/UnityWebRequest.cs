@@ -16,13 +16,11 @@ namespace UnityEngine.Networking
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
 
-        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         HttpJob job;
         bool handlersDone;
 
         public UnityWebRequest() { method = kHttpVerbGET; }
         public UnityWebRequest(string url) : this() { this.url = url; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
             this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;
@@ -49,16 +47,13 @@ namespace UnityEngine.Networking
         public long responseCode { get { return isDone ? job.responseCode : 0; } }
         public string error { get { return isDone ? job.error : null; } }
         public float downloadProgress { get { return job == null ? -1f : job.downloadProgress; } }
-        public float uploadProgress { get { return job == null ? -1f : job.uploadProgress; } }
-
-        public void SetRequestHeader(string name, string value) { headers[name] = value; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (job != null) throw new InvalidOperationException("UnityWebRequest has already been sent");
-            var h = new Dictionary<string, string>(headers);
+            var h = new Dictionary<string, string>();
             byte[] body = uploadHandler != null ? uploadHandler.data : null;
-            if (uploadHandler != null && uploadHandler.contentType != null && !h.ContainsKey("Content-Type")) h["Content-Type"] = uploadHandler.contentType;
+            if (uploadHandler != null && uploadHandler.contentType != null ) h["Content-Type"] = uploadHandler.contentType;
             job = HttpJob.Start(url, method, body, h, timeout);
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }

@@ -4,12 +4,8 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         [SerializeField] Camera m_WorldCamera;
-        [SerializeField] int m_SortingOrder;
-        [SerializeField] bool m_OverrideSorting;
 
         public Camera worldCamera { get { return m_WorldCamera; } set { m_WorldCamera = value; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-        public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
     }
 
     public sealed class CanvasRenderer : Component { }

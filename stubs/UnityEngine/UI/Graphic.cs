@@ -34,12 +34,10 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = "";
         [SerializeField] int m_FontSize = 14;
         [SerializeField] Font m_Font;
-        [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
         public Font font { get { return m_Font; } set { m_Font = value; } }
-        public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
 
         // Plain estimate: a wide (CJK) character is fontSize wide, others half of it.
         float CharWidth(char c) { return (c < 0x2E80 ? 0.55f : 1f) * m_FontSize; }

@@ -15,7 +15,6 @@ namespace UnityEngine.UI
         [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] ContentType m_ContentType = ContentType.Standard;
         [SerializeField] TouchScreenKeyboardType m_KeyboardType = TouchScreenKeyboardType.Default;
-        [SerializeField] int m_CharacterLimit;
         [SerializeField] protected string m_Text = "";
         SubmitEvent m_OnEndEdit = new SubmitEvent();
         OnChangeEvent m_OnValueChanged = new OnChangeEvent();
@@ -27,7 +26,6 @@ namespace UnityEngine.UI
         public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
         public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; } }
         public TouchScreenKeyboardType keyboardType { get { return m_KeyboardType; } set { m_KeyboardType = value; } }
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = value; } }
 
         // Focused from a tap or typing until the frame after it.
         public bool isFocused { get { return m_FocusFrames > 0; } }
@@ -38,7 +36,6 @@ namespace UnityEngine.UI
             set
             {
                 string v = value ?? "";
-                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
                 if (v == m_Text) { UpdateLabel(); return; }
                 m_Text = v;
                 UpdateLabel();
@@ -57,7 +54,6 @@ namespace UnityEngine.UI
         internal void HostType(string value)
         {
             ActivateInputField();
-            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
             text = value;
             m_OnEndEdit.Invoke(m_Text);
         }

@@ -5,12 +5,10 @@ namespace UnityEngine.UI
 {
     public class LayoutElement : UIBehaviour
     {
-        [SerializeField] float m_MinWidth = -1f;
         [SerializeField] float m_MinHeight = -1f;
         [SerializeField] float m_PreferredWidth = -1f;
         [SerializeField] float m_PreferredHeight = -1f;
 
-        public float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
         public float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
         public float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
         public float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
@@ -73,9 +71,7 @@ namespace UnityEngine.UI
     public class CanvasScaler : UIBehaviour
     {
         [SerializeField] Vector2 m_ReferenceResolution = new Vector2(800, 600);
-        [SerializeField] float m_MatchWidthOrHeight;
 
         public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; } }
-        public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
     }
 }

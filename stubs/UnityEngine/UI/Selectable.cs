@@ -26,7 +26,6 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnPointerUp(PointerEventData eventData) { }
@@ -166,7 +165,6 @@ namespace UnityEngine.UI
 
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
-        public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
 
         public int value
         {

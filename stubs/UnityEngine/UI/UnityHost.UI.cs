@@ -25,7 +25,7 @@ namespace UnityEngine
             Vector2 pos = go.transform.position;
             var data = new PointerEventData(EventSystem.current)
             {
-                position = pos, pressPosition = pos, eligibleForClick = true, clickCount = 1, clickTime = Time.time, pointerEnter = go
+                position = pos, eligibleForClick = true, pointerEnter = go
             };
             for (Transform t = go.transform; t != null; t = t.parent)
                 ExecuteOn<IPointerEnterHandler>(t.gameObject, h => h.OnPointerEnter(data));
