@@ -68,6 +68,20 @@ public sealed class AppSession : IDisposable
 
     public string Show() { return Do("show"); }
 
+    /// <summary>A new app session logged in as PHONE (registered with password abc12345) on the main screen: the guide skipped,
+    /// the windows that login opens (profile, status, the trial notice) closed with the back key.</summary>
+    public static AppSession LoggedIn(string phone, string dataDir = null)
+    {
+        AppSession app = new AppSession(dataDir);
+        if (app.Show().Contains("SkipBtn")) app.Do("tap SkipBtn");
+        app.Do("type LoginUI/Phone " + phone);
+        app.Do("type LoginUI/Password abc12345");
+        app.Do("tap LoginUI/LoginBtn");
+        for (int i = 0; i < 5 && System.Text.RegularExpressions.Regex.IsMatch(app.Show(), "LoginUI|FilloutInfo|SelectStatusActivity|PayForApp"); i++)
+            app.Do("back");
+        return app;
+    }
+
     public string Log { get { lock (log) return log.ToString(); } }
 
     public void Dispose()
@@ -92,6 +106,17 @@ public static class Accounts
     {
         var form = new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string> { ["action"] = action });
         return http.PostAsync(TestServer.Get().Url + "/webservice/" + endpoint, form).Result.Content.ReadAsStringAsync().Result;
+    }
+
+    /// <summary>Marks the account activated and paid in the server's store: only a test's own call does this.</summary>
+    public static void Activate(string phone)
+    {
+        Store store = TestServer.Get().Store;
+        lock (store.Lock)
+        {
+            store.ByPhone(phone)["is_activate"] = "1";
+            store.ByPhone(phone)["need_pay"] = "0";
+        }
     }
 
     public static string Register(string password)

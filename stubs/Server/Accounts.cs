@@ -13,6 +13,9 @@ namespace ServerStandIn
             "height", "weight", "pregnant_status", "due_date", "member_level", "last_mens", "reg_type", "code", "allow_search" };
         static readonly string[] IntFields = { "sex", "general_money", "crystal_money", "age" };
 
+        /// <summary>Keys that a client's call never stores on the account (payment and activation stay the server's).</summary>
+        public static readonly string[] NotFromClient = { "code", "userid", "token", "need_pay", "is_activate", "rongcloud_token" };
+
         public static void Add(Routes r)
         {
             r.Open("webservice/getVerificationCode", GetCode);
@@ -40,8 +43,8 @@ namespace ServerStandIn
                 days = Math.Clamp(280 - (int)(due - DateTime.Today).TotalDays, 0, 280);
             u["week"] = days / 7;
             u["day"] = days % 7;
-            u["need_pay"] = "1";
-            u["is_activate"] = "0";
+            u["need_pay"] = a["need_pay"] == "" ? "1" : a["need_pay"];        // only a test's own call stores otherwise
+            u["is_activate"] = a["is_activate"] == "" ? "0" : a["is_activate"];
             return u;
         }
 
@@ -86,7 +89,7 @@ namespace ServerStandIn
             a["reg_type"] = "1";
             a["allow_search"] = "1";
             foreach (var kv in c.Action)
-                if (kv.Key != "code" && kv.Key != "userid" && kv.Key != "token") a[kv.Key] = Store.Text(kv.Value);
+                if (!Array.Exists(NotFromClient, k => k == kv.Key)) a[kv.Key] = Store.Text(kv.Value);
             a["rongcloud_token"] = "rc-" + Store.NewId();
             c.Store.Accounts[a.Id] = a;
             ServerApp.Log("registered " + phone + " as " + a.Id);

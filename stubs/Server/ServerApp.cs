@@ -82,6 +82,7 @@ namespace ServerStandIn
             Accounts.Add(routes);
             MainScreen.Add(routes);
             Files.Add(routes);
+            Content.Add(routes);
             Store st = app.Services.GetRequiredService<Store>();
             app.Run(ctx => Dispatch(ctx, st, routes));
             return app;

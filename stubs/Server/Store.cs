@@ -33,9 +33,20 @@ namespace ServerStandIn
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();   // by id
         public readonly Dictionary<string, Account> Sessions = new Dictionary<string, Account>();   // by token
         public readonly Dictionary<string, string> Codes = new Dictionary<string, string>();        // phone -> last code made
-        public readonly List<JsonObject> Knowledge = new List<JsonObject>();                        // daily push items (type, week, day, title, url...)
+        public readonly Dictionary<string, List<JsonObject>> Lists = Content.Load();                   // editorial content by kind (content.json), then per-user records
+        public List<JsonObject> Knowledge { get { return Of("kpush"); } }                           // daily push items (type, week, day, title, url...)
         public readonly Dictionary<string, JsonObject> Insurance = new Dictionary<string, JsonObject>(); // userid -> policy
         public readonly Dictionary<string, StoredFile> Files = new Dictionary<string, StoredFile>(); // by stored name
+
+        /// <summary>The list of this kind (editorial content from content.json, or one that calls add to), made when first asked.</summary>
+        public List<JsonObject> Of(string kind)
+        {
+            if (!Lists.TryGetValue(kind, out List<JsonObject> l)) Lists[kind] = l = new List<JsonObject>();
+            return l;
+        }
+
+        /// <summary>What this user stored of this kind (records, questions, favourites...).</summary>
+        public List<JsonObject> Of(string kind, Account user) { return Of(kind + "/" + user.Id); }
 
         public Account ByPhone(string phone)
         {
