@@ -83,6 +83,13 @@ namespace ServerStandIn
             MainScreen.Add(routes);
             Files.Add(routes);
             Content.Add(routes);
+            Profile.Add(routes);
+            InsuranceArea.Add(routes);
+            Prevention.Add(routes);
+            Medical.Add(routes);
+            Records.Add(routes);
+            MustDo.Add(routes);
+            Social.Add(routes);
             Store st = app.Services.GetRequiredService<Store>();
             app.Run(ctx => Dispatch(ctx, st, routes));
             return app;
