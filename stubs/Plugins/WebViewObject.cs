@@ -1,4 +1,4 @@
-// Stand-in of unity-webview's WebViewObject: no browser; it keeps the loaded URLs (history), margins and visibility and reports each load as done.
+// Stand-in of unity-webview's WebViewObject: no browser; it keeps the loaded URLs (history), margins and visibility, logs each load and reports it done at the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,21 +18,23 @@ public class WebViewObject : MonoBehaviour
     {
         onJS = cb; onError = err; onLoaded = ld;
         initialized = true;
-        if (pendingLoaded != null) Loaded(pendingLoaded);
     }
 
     public void LoadURL(string url)
     {
         if (string.IsNullOrEmpty(url)) return;
         history.Add(url);
-        Loaded(url);
+        Debug.Log("[webview] " + url);
+        pendingLoaded = url;
     }
 
-    // The page counts as loaded at once; before Init the callback waits for it.
-    void Loaded(string url)
+    // The page counts as loaded at the next frame after Init.
+    void Update()
     {
-        pendingLoaded = initialized ? null : url;
-        if (initialized && onLoaded != null) onLoaded(url);
+        if (!initialized || pendingLoaded == null) return;
+        string done = pendingLoaded;
+        pendingLoaded = null;
+        if (onLoaded != null) onLoaded(done);
     }
 
     public void SetMargins(int left, int top, int right, int bottom) { marginLeft = left; marginTop = top; marginRight = right; marginBottom = bottom; }
@@ -43,6 +45,6 @@ public class WebViewObject : MonoBehaviour
     {
         if (!CanGoBack()) return;
         history.RemoveAt(history.Count - 1);
-        Loaded(url);
+        pendingLoaded = url;
     }
 }

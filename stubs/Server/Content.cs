@@ -61,7 +61,12 @@ namespace ServerStandIn
             string code = c["type_code"];
             if (code != "") items = items.Where(i => Store.Text(i["type_code"]).StartsWith(code));
             items = Search(Where(items, c, "show_type", "tool_type"), c);
-            return Reply.Ok(Page(c, items));
+            JsonObject page = Page(c, items);
+            // is_collect: whether the caller (userid + token, when sent) has it among its favourites
+            Account user = c.Store.Sessions.TryGetValue(c["token"], out Account a) && a.Id == c["userid"] ? a : null;
+            foreach (JsonNode i in page["list"].AsArray())
+                i["is_collect"] = user != null && c.Store.Of("collections", user).Any(f => Store.Text(f["id"]) == Store.Text(i["id"])) ? "1" : "0";
+            return Reply.Ok(page);
         }
     }
 }
