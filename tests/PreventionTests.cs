@@ -48,4 +48,47 @@ public class PreventionTests
             Assert.Contains("viewKnowledge?id=102&fontSize=", app.Log);
         }
     }
+
+    [Fact]
+    public void AskAnExpertWithAPhotoThenMineListsIt()
+    {
+        string photo = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ask-" + System.Guid.NewGuid().ToString("N") + ".jpg");
+        System.IO.File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+        using (AppSession app = WithStatus("3", out string phone))
+        {
+            app.Do("tap MainUiPreVention");
+            app.Do("tap ExpertsAnswer/Btn");
+            string shown = app.Show();
+            Assert.Contains("孕早期总是犯困正常吗", shown.Substring(shown.IndexOf("ExpertsAnswerAll")));
+            Assert.DoesNotContain("孕早期总是犯困正常吗", shown.Substring(shown.IndexOf("ExpertsAnswerExperts")));
+            Assert.Contains("唐筛高风险需要做羊穿吗", shown.Substring(shown.IndexOf("ExpertsAnswerExperts")));
+
+            app.Do("tap AskBtn");
+            app.Do("tap ExpertsBtn");
+            app.Do("type ExpertsAnswerAsk/Symptoms 孕32周腿抽筋");
+            app.Do("tap ExpertsAnswerAsk/SubmitBtn");
+            Assert.Contains("请填写您的症状详情", app.Show());
+            app.Do("wait 3");
+            app.Do("tap Images/AddBtn");
+            app.Do("answer 0 [\"" + photo.Replace("\\", "/") + "\"]");
+            Assert.Contains("ThroughUploadImage", app.Show());
+            app.Do("type ExpertsAnswerAsk/Detail 晚上睡觉时小腿抽筋，需要补钙吗");
+            app.Do("tap ExpertsAnswerAsk/SubmitBtn");
+            shown = app.Show();
+            Assert.DoesNotContain("ExpertsAnswerAsk", shown);
+            Assert.Contains("孕32周腿抽筋", shown.Substring(shown.IndexOf("ExpertsAnswerMine")));
+            Assert.Contains("孕32周腿抽筋", shown.Substring(shown.IndexOf("ExpertsAnswerExperts"), shown.IndexOf("ExpertsAnswerMine") - shown.IndexOf("ExpertsAnswerExperts")));
+            app.Do("tap ExpertsAnswerMine/List/Viewport/Content/ExpertsAnswerCell");
+            Assert.Contains("PushToExpertsAnswerContentToAndroid", app.Log);
+            Assert.Contains("\"zhuiwen\"", app.Log);
+
+            Store store = TestServer.Get().Store;
+            lock (store.Lock)
+            {
+                var q = store.Of("en_questions", store.ByPhone(phone)).Single();
+                Assert.Equal("2", Store.Text(q["type"]));
+                Assert.True(store.Files.ContainsKey(Store.Text(q["images"]).TrimEnd(',') + ".jpg"));
+            }
+        }
+    }
 }

@@ -9,6 +9,7 @@ public class NewCollectionCell : SelbenexCachedListViewItem, ISelbenexHttpReciev
 {
     public Text title;
     public Button clickBtn;
+    public Button mCollectionBut;
 
     private JsonData mData;
     private SelbenexHttpRequest mRequest;
@@ -22,6 +23,7 @@ public class NewCollectionCell : SelbenexCachedListViewItem, ISelbenexHttpReciev
     private void Start()
     {
         clickBtn.onClick.AddListener(showDetail);
+        mCollectionBut.onClick.AddListener(OnClickCollectionBut);
     }
 
     public override void UpdateViewWithData(object data, int index)
