@@ -18,6 +18,13 @@ public class PreventionTests
         return AppSession.LoggedIn(phone);
     }
 
+    /// <summary>The player's log (its standard error, read as it comes) holds TEXT within a few seconds.</summary>
+    static void Logged(AppSession app, string text)
+    {
+        for (int i = 0; i < 50 && !app.Log.Contains(text); i++) System.Threading.Thread.Sleep(100);
+        Assert.Contains(text, app.Log);
+    }
+
     [Fact]
     public void ArticleListCollectSearchAndDetail()
     {
@@ -45,7 +52,7 @@ public class PreventionTests
             app.Do("tap SocialSearch/List/Viewport/Content/HealthyNormalListItem");
             shown = app.Show();
             Assert.Contains("KnowledgeDetail", shown);
-            Assert.Contains("viewKnowledge?id=102&fontSize=", app.Log);
+            Logged(app, "viewKnowledge?id=102&fontSize=");
         }
     }
 
@@ -79,8 +86,8 @@ public class PreventionTests
             Assert.Contains("孕32周腿抽筋", shown.Substring(shown.IndexOf("ExpertsAnswerMine")));
             Assert.Contains("孕32周腿抽筋", shown.Substring(shown.IndexOf("ExpertsAnswerExperts"), shown.IndexOf("ExpertsAnswerMine") - shown.IndexOf("ExpertsAnswerExperts")));
             app.Do("tap ExpertsAnswerMine/List/Viewport/Content/ExpertsAnswerCell");
-            Assert.Contains("PushToExpertsAnswerContentToAndroid", app.Log);
-            Assert.Contains("\"zhuiwen\"", app.Log);
+            Logged(app, "PushToExpertsAnswerContentToAndroid");
+            Logged(app, "\"zhuiwen\"");
 
             Store store = TestServer.Get().Store;
             lock (store.Lock)
@@ -89,6 +96,45 @@ public class PreventionTests
                 Assert.Equal("2", Store.Text(q["type"]));
                 Assert.True(store.Files.ContainsKey(Store.Text(q["images"]).TrimEnd(',') + ".jpg"));
             }
+        }
+    }
+
+    [Fact]
+    public void PreventionHubBabyByWeekDiseasesMumAndHealthy()
+    {
+        using (AppSession app = WithStatus("3", out string phone))
+        {
+            app.Do("tap MainUiPreVention");
+            app.Do("tap NumberBaby/Btn");
+            string shown = app.Show();
+            string week = System.Text.RegularExpressions.Regex.Match(shown, "Week \"(\\d+)\"").Groups[1].Value;
+            Assert.Contains("Value \"孕" + week + "周\"", shown);
+            app.Do("tap MainUI/Header/RightBtn");
+            Assert.Contains("Value \"孕" + (int.Parse(week) + 1) + "周\"", app.Show());
+            app.Do("tap MainUI/Header/ChooseWeekBtn");
+            app.Do("tap ChooseWeek/Group/WeekBut");
+            app.Do("tap ChooseWeek/EnsureBtn");
+            shown = app.Show();
+            Assert.Contains("Value \"孕0周\"", shown);
+            Assert.DoesNotContain("Item2", shown);
+            app.Do("tap MainUI/Header/CloseBtn");
+
+            app.Do("tap BabyPrevention/Btn");
+            app.Do("tap NewDiseasePrevent/Tabs/GanRan");
+            Logged(app, "[webview] http://content.example//webservice/knowledgeListByTimeAxisVersionTwo?type_code=K10001&due_date=2027-03-01");
+            Logged(app, "type_code=K10004");
+            app.Do("tap NewDiseasePrevent/CloseBtn");
+
+            app.Do("tap MomChange/Btn");
+            Logged(app, "knowledgeHorizontalByWeekVersionTwo?typeCode=K102\\u0026week=" + week);
+            app.Do("tap Consulation/Btn");
+            Logged(app, "StartCustomerServiceChatFromAndroid");
+
+            app.Do("tap Healthy/Btn");
+            app.Do("tap YunqiyingyangBtn");
+            Assert.Matches("Title \"孕期营养\"[\\s\\S]*Title \"孕期营养：每天喝多少牛奶\"", app.Show());
+            app.Do("tap knowledgeBaseListCell");
+            Logged(app, "StartWebViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"StartWebViewId\", \"http://content.example/webservice/viewKnowledge?id=201\"");
         }
     }
 }
