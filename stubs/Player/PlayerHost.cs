@@ -53,7 +53,7 @@ namespace Player
         }
 
         /// <summary>
-        /// Runs one command: show | tap PATH | type PATH TEXT | back | wait SECONDS | answer RESULT JSON | quit.
+        /// Runs one command: show | tap PATH | type PATH TEXT | swipe PATH DX | back | wait SECONDS | answer RESULT JSON | quit.
         /// PATH = object names under the canvas joined by '/' (it may also start deeper; the first active match wins).
         /// Returns the output text ("" when there is nothing to say).
         /// </summary>
@@ -72,9 +72,10 @@ namespace Player
                         return Show();
                     case "tap":
                     case "type":
+                    case "swipe":
                     {
                         string path = rest, text = "";
-                        if (cmd == "type")
+                        if (cmd != "tap")
                         {
                             int s = rest.IndexOf(' ');
                             path = s < 0 ? rest : rest.Substring(0, s);
@@ -83,7 +84,9 @@ namespace Player
                         GameObject go = Find(path);
                         if (go == null) return "not found: " + path;
                         if (!eventSystem.enabled) return "input blocked (EventSystem disabled)";
-                        if (cmd == "tap") UnityHost.Click(go); else UnityHost.Type(go, text);
+                        if (cmd == "tap") UnityHost.Click(go);
+                        else if (cmd == "swipe") UnityHost.Swipe(go, float.Parse(text, CultureInfo.InvariantCulture));
+                        else UnityHost.Type(go, text);
                         break;
                     }
                     case "back":

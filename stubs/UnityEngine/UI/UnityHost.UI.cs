@@ -39,6 +39,16 @@ namespace UnityEngine
             data.pointerEnter = null;
         }
 
+        // A horizontal swipe on go by dx (begin drag, one drag, end drag), each to the nearest object from go upwards that handles it.
+        public static void Swipe(GameObject go, float dx)
+        {
+            if (go == null || !go.activeInHierarchy || InputBlocked) return;
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, delta = new Vector2(dx, 0f), dragging = true };
+            ExecuteUp<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+            ExecuteUp<IDragHandler>(go, h => h.OnDrag(data));
+            ExecuteUp<IEndDragHandler>(go, h => h.OnEndDrag(data));
+        }
+
         // Enters text in the InputField on go: sets text (onValueChanged), then ends the edit (onEndEdit).
         public static void Type(GameObject go, string text)
         {
