@@ -20,11 +20,10 @@ namespace ServerStandIn
             });
         }
 
-        /// <summary>The gift policy, one per member, for activated members only: from tomorrow for a year.</summary>
+        /// <summary>The member's gift policy, for activated members only: from tomorrow for a year.</summary>
         static Reply AddPolicy(Call c)
         {
             if (c.User["is_activate"] != "1") return Reply.No("您的账号尚未激活，无法领取赠送的保险");
-            if (c.Store.Insurance.ContainsKey(c.User.Id)) return Reply.No("您已领取过赠送的保险");
             DateTime now = DateTime.Now;
             JsonObject policy = new JsonObject { ["c_ply_no"] = "PLY" + Store.Random(14) };
             foreach (string k in new[] { "sex", "name", "cert_no", "birth", "address", "mobile" }) policy[k] = c[k];
