@@ -53,6 +53,14 @@ public class PreventionTests
             shown = app.Show();
             Assert.Contains("KnowledgeDetail", shown);
             Logged(app, "viewKnowledge?id=102&fontSize=");
+
+            // the list opened again marks the favourite from the server; tapping it again removes it
+            for (int i = 0; i < 3; i++) app.Do("back");
+            app.Do("tap BeiyunchangshiBtn");
+            Assert.Matches("准备\"[^\"]*\"作者：王医生\"\\s*CollectBtn\\s*Text \"已收藏\"", app.Show());
+            app.Do("tap knowledgeBaseListCell/CollectBtn");
+            Assert.DoesNotContain("已收藏", app.Show());
+            lock (store.Lock) Assert.Empty(store.Of("collections", store.ByPhone(phone)));
         }
     }
 
