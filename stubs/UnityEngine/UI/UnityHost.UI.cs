@@ -39,6 +39,20 @@ namespace UnityEngine
             data.pointerEnter = null;
         }
 
+        // A swipe on go by (dx, dy): begin drag, one drag step, end drag; each goes to the nearest object from go upwards that handles it.
+        public static void Swipe(GameObject go, float dx, float dy)
+        {
+            if (go == null || !go.activeInHierarchy || InputBlocked) return;
+            var data = new PointerEventData(EventSystem.current)
+            {
+                position = go.transform.position, delta = new Vector2(dx, dy), dragging = true, pointerEnter = go
+            };
+            ExecuteUp<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+            ExecuteUp<IDragHandler>(go, h => h.OnDrag(data));
+            ExecuteUp<IEndDragHandler>(go, h => h.OnEndDrag(data));
+            data.dragging = false;
+        }
+
         // Enters text in the InputField on go: sets text (onValueChanged), then ends the edit (onEndEdit).
         public static void Type(GameObject go, string text)
         {
