@@ -87,6 +87,8 @@ namespace UnityEngine.Networking
 
         void Send(string url, string method, byte[] body, Dictionary<string, string> headers, int timeoutSeconds, string proxy)
         {
+            // The proxy (the server stand-in) speaks plain HTTP: an https URL goes to it as a plain request for the same host and path.
+            if (!string.IsNullOrEmpty(proxy) && url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)) url = "http://" + url.Substring(8);
             using (var cts = timeoutSeconds > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeoutSeconds)) : new CancellationTokenSource())
             using (var request = new HttpRequestMessage(new HttpMethod(method), url))
             {
