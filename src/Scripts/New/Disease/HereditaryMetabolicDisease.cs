@@ -38,6 +38,7 @@ public class HereditaryMetabolicDiseaseActivity : SelbenexView, ISelbenexHttpRec
 		Dictionary<string, string> data = new Dictionary<string, string> ();
 		data.Add ("title", "专家介绍");
 		data.Add ("type", type);
+		data.Add ("code", "K1042");
 		GameObject medicalZjList = SelbenexUtil.Instantiate ("UIPrefabs/New/Medical/MedicalZjListActivity");
 		ViewManager.inst.ShowWindow (medicalZjList, data);
 	}
