@@ -40,7 +40,7 @@ public class MedicalTests
             Assert.DoesNotContain("先天性心脏病的孕期筛查", page);
             Assert.DoesNotContain("李明", page);
             app.Do("tap Diseases/JB2");
-            AssertLogged(app, "StartWebViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"StartWebViewId\", \"http://service.example/knowledge/K1042-2.html\"");
+            AssertLogged(app, "StartWebViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"StartWebViewId\", \"http://content.example/webservice/viewKnowledge?id=422\"");
             app.Do("tap HereditaryMetabolicDiseaseActivity/ConsultBtn");
             AssertLogged(app, "StartCustomerServiceChatFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"StartCustomerServiceChatId\", \"METABOLIC_SERVICE_ID\"");
             Assert.DoesNotContain("PayForApp", app.Show());
@@ -51,7 +51,7 @@ public class MedicalTests
             Assert.Contains("Title \"陈静 主治医师\"", list);
             Assert.Contains("Desc \"新生儿遗传代谢病筛查与治疗\"", list);
             app.Do("tap MedicalZjListCell(Clone)");
-            AssertLogged(app, "\"http://service.example/expert/E3.html\"");
+            AssertLogged(app, "\"http://content.example/webservice/viewExpert?id=E3\"");
             app.Do("back");
             app.Do("back");
 
