@@ -53,7 +53,7 @@ namespace Player
         }
 
         /// <summary>
-        /// Runs one command: show | tap PATH | type PATH TEXT | swipe PATH DX [DY] | back | wait SECONDS | answer RESULT JSON | quit.
+        /// Runs one command: show | tap PATH | type PATH TEXT | swipe PATH DX | back | wait SECONDS | answer RESULT JSON | quit.
         /// PATH = object names under the canvas joined by '/' (it may also start deeper; the first active match wins).
         /// Returns the output text ("" when there is nothing to say).
         /// </summary>
@@ -72,9 +72,10 @@ namespace Player
                         return Show();
                     case "tap":
                     case "type":
+                    case "swipe":
                     {
                         string path = rest, text = "";
-                        if (cmd == "type")
+                        if (cmd != "tap")
                         {
                             int s = rest.IndexOf(' ');
                             path = s < 0 ? rest : rest.Substring(0, s);
@@ -83,16 +84,9 @@ namespace Player
                         GameObject go = Find(path);
                         if (go == null) return "not found: " + path;
                         if (!eventSystem.enabled) return "input blocked (EventSystem disabled)";
-                        if (cmd == "tap") UnityHost.Click(go); else UnityHost.Type(go, text);
-                        break;
-                    }
-                    case "swipe":
-                    {
-                        string[] a = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                        GameObject go = a.Length > 1 ? Find(a[0]) : null;
-                        if (go == null) return "not found: " + rest;
-                        if (!eventSystem.enabled) return "input blocked (EventSystem disabled)";
-                        UnityHost.Swipe(go, float.Parse(a[1], CultureInfo.InvariantCulture), a.Length > 2 ? float.Parse(a[2], CultureInfo.InvariantCulture) : 0);
+                        if (cmd == "tap") UnityHost.Click(go);
+                        else if (cmd == "swipe") UnityHost.Swipe(go, float.Parse(text, CultureInfo.InvariantCulture));
+                        else UnityHost.Type(go, text);
                         break;
                     }
                     case "back":

@@ -39,18 +39,14 @@ namespace UnityEngine
             data.pointerEnter = null;
         }
 
-        // A swipe on go by (dx, dy): begin drag, one drag step, end drag; each goes to the nearest object from go upwards that handles it.
-        public static void Swipe(GameObject go, float dx, float dy)
+        // A horizontal swipe on go by dx (begin drag, one drag, end drag), each to the nearest object from go upwards that handles it.
+        public static void Swipe(GameObject go, float dx)
         {
             if (go == null || !go.activeInHierarchy || InputBlocked) return;
-            var data = new PointerEventData(EventSystem.current)
-            {
-                position = go.transform.position, delta = new Vector2(dx, dy), dragging = true, pointerEnter = go
-            };
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, delta = new Vector2(dx, 0f), dragging = true };
             ExecuteUp<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
             ExecuteUp<IDragHandler>(go, h => h.OnDrag(data));
             ExecuteUp<IEndDragHandler>(go, h => h.OnEndDrag(data));
-            data.dragging = false;
         }
 
         // Enters text in the InputField on go: sets text (onValueChanged), then ends the edit (onEndEdit).
