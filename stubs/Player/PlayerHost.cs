@@ -132,18 +132,19 @@ namespace Player
         /// <summary>Runs frames for this much game time.</summary>
         public void RunFor(float seconds)
         {
-            for (float game = 0; game < seconds && !UnityHost.QuitRequested; game += UnityHost.TimeStep) Step();
+            for (float game = 0; game < seconds && !UnityHost.QuitRequested; game += UnityHost.TimeStep) Step(false);
         }
 
         // Web requests are real: while anything is pending, let the worker threads get on between frames.
         private bool Busy { get { return UnityHost.PendingWork > 0 || Shell.HasAnswersDue; } }
 
-        private void Step()
+        // PAUSE: give the worker threads a moment while anything is pending (not while `wait` runs game time on).
+        private void Step(bool pause = true)
         {
             Shell.Deliver();
             try { UnityHost.Frame(); }
             catch (Exception e) { Console.Error.WriteLine("[player] " + e); }
-            if (Busy) Thread.Sleep(1);
+            if (pause && Busy) Thread.Sleep(1);
         }
 
         /// <summary>The active UI tree under the canvas, two spaces per depth: names, texts, input texts, toggles, disabled buttons.</summary>
@@ -170,6 +171,10 @@ namespace Player
             if (input != null) sb.Append(" [input \"").Append(Plain(input.text)).Append("\"]");
             Toggle toggle = t.GetComponent<Toggle>();
             if (toggle != null) sb.Append(toggle.isOn ? " [on]" : " [off]");
+            WMG_Axis_Graph graph = t.GetComponent<WMG_Axis_Graph>();
+            if (graph != null)
+                foreach (WMG_Series s in graph.lineSeries)
+                    sb.Append(" [").Append(s.seriesName).Append(':').Append(string.Concat(s.pointValues.ConvertAll(p => " (" + p.x.ToString(CultureInfo.InvariantCulture) + "," + p.y.ToString(CultureInfo.InvariantCulture) + ")"))).Append(']');
             Selectable selectable = t.GetComponent<Selectable>();
             if (selectable != null && !selectable.interactable) sb.Append(" (disabled)");
             sb.Append('\n');
