@@ -24,6 +24,14 @@ public class RecordTests
         return app;
     }
 
+    /// <summary>Opens PAGE's input panel, enters VALUE (the date stays today) and confirms.</summary>
+    static void Record(AppSession app, string page, string value)
+    {
+        app.Do("tap " + page + "/RecordBtn");
+        if (value != null) app.Do("type " + page + "/InputPanel/Number " + value);
+        app.Do("tap " + page + "/InputPanel/ConfirmBtn");
+    }
+
     static int Stored(Account user, string kind)
     {
         Store store = TestServer.Get().Store;
@@ -92,16 +100,12 @@ public class RecordTests
         using (AppSession app = OnSmallTools(out user))
         {
             app.Do("tap HospitalToolsItem2/FetalHeartBtn");
-            app.Do("tap Taixinjilu/RecordBtn");
-            app.Do("tap Taixinjilu/InputPanel/ConfirmBtn");
+            Record(app, "Taixinjilu", null);
             Assert.Contains("抱歉，您输入的胎心不合理~", app.Show());
             app.Do("tap YesBut");
             Assert.Equal(0, Stored(user, "fetal_hearts"));
-            app.Do("type Taixinjilu/InputPanel/Number 140");
-            app.Do("tap Taixinjilu/InputPanel/ConfirmBtn");
-            app.Do("tap Taixinjilu/RecordBtn");
-            app.Do("type Taixinjilu/InputPanel/Number 170");
-            app.Do("tap Taixinjilu/InputPanel/ConfirmBtn");
+            Record(app, "Taixinjilu", "140");
+            Record(app, "Taixinjilu", "170");
             string shown = app.Show();
             Assert.Contains("胎心异常，建议宝妈重新监测或咨询医生哟！", shown);
             Assert.Matches("Number \"170\"\n\\s*Status \"注意\"[\\s\\S]*Number \"140\"\n\\s*Status \"正常\"", shown);
@@ -117,18 +121,14 @@ public class RecordTests
         {
             // 100 days before the due date: 180 days of pregnancy, week 25 + 5 days, month 7 (belly 82~94)
             app.Do("tap HospitalToolsItem2/WeightBtn");
-            app.Do("tap ToolGraphWeight/RecordBtn");
-            app.Do("type ToolGraphWeight/InputPanel/Number 60.5");
-            app.Do("tap ToolGraphWeight/InputPanel/ConfirmBtn");
+            Record(app, "ToolGraphWeight", "60.5");
             string shown = app.Show();
             Assert.Contains("[用户体重: (25.5,60.5)]", shown);
             Assert.Contains("最近体重： 怀孕25周+5天, 体重60.5KG", shown);
             app.Do("tap ToolGraphWeight/BackBtn");
 
             app.Do("tap HospitalToolsItem2/FundalHeightBtn");
-            app.Do("tap ScoreRenShen/RecordBtn");
-            app.Do("type ScoreRenShen/InputPanel/Number 26");
-            app.Do("tap ScoreRenShen/InputPanel/ConfirmBtn");
+            Record(app, "ScoreRenShen", "26");
             shown = app.Show();
             Assert.Contains("[用户宫高: (25,26)]", shown);
             Assert.Contains("您当前的宫高是在正常范围内哟！", shown);
@@ -136,9 +136,7 @@ public class RecordTests
 
             app.Do("tap HospitalToolsItem2/BellyBtn");
             Assert.DoesNotContain("NewFuWeiCell", app.Show());
-            app.Do("tap ScoreFuWei/RecordBtn");
-            app.Do("type ScoreFuWei/InputPanel/Number 96");
-            app.Do("tap ScoreFuWei/InputPanel/ConfirmBtn");
+            Record(app, "ScoreFuWei", "96");
             shown = app.Show();
             Assert.Contains("您的腹围偏高", shown);
             Assert.Single(shown.Split('\n'), l => l.Contains("NewFuWeiCell"));
