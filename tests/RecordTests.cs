@@ -7,7 +7,7 @@ using Xunit;
 public class RecordTests
 {
     /// <summary>A new account, DAYS before its due date (none when null), with weight and height, logged in, on the small tools page.</summary>
-    static AppSession OnSmallTools(out Account user, int? days = 100)
+    static AppSession OnSmallTools(out Account user, int? days = 100, bool body = true)
     {
         string phone = Accounts.Register("abc12345");
         Store store = TestServer.Get().Store;
@@ -15,8 +15,8 @@ public class RecordTests
         {
             user = store.ByPhone(phone);
             if (days != null) user["due_date"] = DateTime.Today.AddDays(days.Value).ToString("yyyy-MM-dd");
-            user["weight"] = "55";
-            user["height"] = "165";
+            if (body) user["weight"] = "55";
+            if (body) user["height"] = "165";
         }
         AppSession app = AppSession.LoggedIn(phone);
         app.Do("tap SmallToolBtn");
@@ -30,6 +30,12 @@ public class RecordTests
         app.Do("tap " + page + "/RecordBtn");
         if (value != null) app.Do("type " + page + "/InputPanel/Number " + value);
         app.Do("tap " + page + "/InputPanel/ConfirmBtn");
+    }
+
+    /// <summary>The player's log (read as it comes) holds TEXT within a few seconds.</summary>
+    static void Logged(AppSession app, string text)
+    {
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => app.Log.Contains(text), 5000), "not logged: " + text);
     }
 
     static int Stored(Account user, string kind)
@@ -168,14 +174,23 @@ public class RecordTests
             app.Do("tap BChaoDan/Weeks/Content/06");
             Assert.Contains("Value \"2.0~3.0\"", app.Show());
             app.Do("tap BChaoDan/Other/Items/OtherValue");
-            Assert.Contains("StartWebViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"StartWebViewId\", \"http://app.example/webservice/viewKnowledge?code=T2001\"", app.Log);
+            Logged(app, "StartWebViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"StartWebViewId\", \"http://app.example/webservice/viewKnowledge?code=T2001\"");
             app.Do("back");
 
             app.Do("tap HospitalToolsItem2/YunTongBtn");
             Assert.Contains("Title \"孕酮记录\"", app.Show());
             app.Do("tap YunTong/BackBtn");
             app.Do("tap HospitalToolsItem2/MusicBtn");
-            Assert.Contains("PushPlayMusicViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"PushPlayMusicViewId\", 3)", app.Log);
+            Logged(app, "PushPlayMusicViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"PushPlayMusicViewId\", 3)");
+
+            // the calculator: a first day of the last period whose due date has passed is refused, the profile keeps its date
+            app.Do("tap HospitalToolsItem1/DueDateBtn");
+            app.Do("tap DatePicker/Month/Content/DateText");
+            Assert.Contains("DueDate \"" + DateTime.Today.Year + "-10-08\"", app.Show());
+            app.Do("tap CalculateDate/SetDueDateBtn");
+            Assert.Contains("抱歉！合理的预产期应该在今天到", app.Show());
+            Store store = TestServer.Get().Store;
+            lock (store.Lock) Assert.Equal(DateTime.Today.AddDays(100).ToString("yyyy-MM-dd"), user["due_date"]);
         }
     }
 
@@ -183,7 +198,7 @@ public class RecordTests
     public void ToolsThatNeedADueDateAskForItFirst()
     {
         Account user;
-        using (AppSession app = OnSmallTools(out user, null))
+        using (AppSession app = OnSmallTools(out user, null, false))
         {
             foreach (string tool in new[] { "CheckBtn", "FetalHeartBtn", "WeightBtn", "FundalHeightBtn", "BellyBtn", "YunTongBtn" })
             {
@@ -191,8 +206,19 @@ public class RecordTests
                 Assert.Contains("请先设置您的预产期~", app.Show());
                 app.Do("back");
             }
+            app.Do("tap HospitalToolsItem2/CheckBtn");
+            app.Do("tap YesBut");
+            Assert.Contains("SetBabyDateActivity", app.Show());
+            app.Do("back");
             app.Do("tap HospitalToolsItem2/ContractionBtn");
             Assert.Contains("GongSuoJiLu", app.Show());
+        }
+        using (AppSession app = OnSmallTools(out user, 100, false))
+        {
+            app.Do("tap HospitalToolsItem2/WeightBtn");
+            Assert.Contains("请先前往个人中心设置您的身高体重~", app.Show());
+            app.Do("tap YesBut");
+            Assert.Contains("PersonCenterMoreActivity", app.Show());
         }
     }
 }
