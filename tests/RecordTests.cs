@@ -116,6 +116,9 @@ public class RecordTests
             Assert.Contains("胎心异常，建议宝妈重新监测或咨询医生哟！", shown);
             Assert.Matches("Number \"170\"\n\\s*Status \"注意\"[\\s\\S]*Number \"140\"\n\\s*Status \"正常\"", shown);
             Assert.Equal(2, Stored(user, "fetal_hearts"));
+            // two readings out of range within ten minutes
+            Record(app, "Taixinjilu", "100");
+            Assert.Contains("Info \"胎儿胎心异常，建议立刻去医院就诊!\"", app.Show());
         }
     }
 
