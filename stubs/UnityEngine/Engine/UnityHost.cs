@@ -41,7 +41,7 @@ namespace UnityEngine
         {
             get
             {
-                int n = 0;
+                int n = Networking.HttpJob.Running;
                 foreach (var c in coroutines.ToArray()) if (c.Pending) n++;
                 foreach (var i in invokes) if (i.repeat < 0) n++;
                 return n;

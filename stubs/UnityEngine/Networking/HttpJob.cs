@@ -21,6 +21,9 @@ namespace UnityEngine.Networking
         public volatile float downloadProgress;
         volatile bool done;
         public bool isDone { get { return done; } }
+        static int running;
+        // Requests under way (counted in UnityHost.PendingWork, however their caller waits for them).
+        public static int Running { get { return running; } }
         public bool httpError { get { return done && !networkError && (responseCode < 200 || responseCode >= 300); } }
 
         public static HttpJob Start(string url, string method, byte[] body, Dictionary<string, string> headers, int timeoutSeconds)
@@ -29,6 +32,7 @@ namespace UnityEngine.Networking
             string proxy = Environment.GetEnvironmentVariable("http_proxy");
             if (string.IsNullOrEmpty(proxy)) proxy = Environment.GetEnvironmentVariable("HTTP_PROXY");
             var copy = headers != null ? new Dictionary<string, string>(headers) : new Dictionary<string, string>();
+            Interlocked.Increment(ref running);
             Task.Run(() => job.Run(url, method ?? "GET", body, copy, timeoutSeconds, proxy));
             return job;
         }
@@ -67,6 +71,7 @@ namespace UnityEngine.Networking
             {
                 downloadProgress = 1f;
                 done = true;
+                Interlocked.Decrement(ref running);
             }
         }
 

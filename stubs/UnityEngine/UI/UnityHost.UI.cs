@@ -39,6 +39,19 @@ namespace UnityEngine
             data.pointerEnter = null;
         }
 
+        // A drag on go by delta: begin, drag, end, all to the nearest object from go upwards that handles drags (as Unity's pointerDrag).
+        public static void Drag(GameObject go, Vector2 delta)
+        {
+            if (go == null || !go.activeInHierarchy || InputBlocked) return;
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, delta = delta, dragging = true };
+            GameObject target = ExecuteUp<IDragHandler>(go, h => { });
+            if (target == null) return;
+            ExecuteOn<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
+            ExecuteOn<IDragHandler>(target, h => h.OnDrag(data));
+            data.dragging = false;
+            ExecuteOn<IEndDragHandler>(target, h => h.OnEndDrag(data));
+        }
+
         // Enters text in the InputField on go: sets text (onValueChanged), then ends the edit (onEndEdit).
         public static void Type(GameObject go, string text)
         {
