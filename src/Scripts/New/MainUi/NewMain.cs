@@ -85,6 +85,7 @@ public class NewMain : SelbenexView, ISelbenexMainUIScrollListener, ISelbenexHtt
 	private void NotifyUpdateData () {
 		//预留更新本页面的接口。
 		RequestDayFoodAndBizuoNumber ();
+		RequestVersionInfo ();
 	}
 
 	void initView () {
