@@ -31,7 +31,7 @@ public class InsuranceTests
 
     static void OpenInsurance(AppSession app)
     {
-        app.Do("swipe Gallery 300");
+        app.Do("drag Gallery 300 0");
         app.Do("tap MainUiInsurance(Clone)");
     }
 
