@@ -32,6 +32,19 @@ public class RecordTests
         app.Do("tap " + page + "/InputPanel/ConfirmBtn");
     }
 
+    /// <summary>Taps the calculator's button: the due date shown is stored if it is in the app's range, else the profile's stays KEPT.</summary>
+    static string SetsTheDueDate(AppSession app, Account user, string kept)
+    {
+        string due = System.Text.RegularExpressions.Regex.Match(app.Show(), "DueDate \"([0-9-]+)\"").Groups[1].Value;
+        double days = (DateTime.Parse(due) - DateTime.Today).TotalDays;
+        bool right = days >= 0 && days <= 259;
+        app.Do("tap CalculateDate/SetDueDateBtn");
+        Assert.Contains(right ? "设置预产期成功~" : "抱歉！合理的预产期应该在今天到", app.Show());
+        Store store = TestServer.Get().Store;
+        lock (store.Lock) Assert.Equal(right ? due : kept, user["due_date"]);
+        return right ? due : kept;
+    }
+
     /// <summary>The player's log (read as it comes) holds TEXT within a few seconds.</summary>
     static void Logged(AppSession app, string text)
     {
@@ -186,14 +199,15 @@ public class RecordTests
             app.Do("tap HospitalToolsItem2/MusicBtn");
             Logged(app, "PushPlayMusicViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"PushPlayMusicViewId\", 3)");
 
-            // the calculator: a first day of the last period whose due date has passed is refused, the profile keeps its date
+            // the calculator (first day of the last period + 9 months 7 days): January, then a later month; a due date is
+            // set on the profile only if it falls between today and 259 days on (on a December day: refused, then set)
             app.Do("tap HospitalToolsItem1/DueDateBtn");
             app.Do("tap DatePicker/Month/Content/DateText");
             Assert.Contains("DueDate \"" + DateTime.Today.Year + "-10-08\"", app.Show());
-            app.Do("tap CalculateDate/SetDueDateBtn");
-            Assert.Contains("抱歉！合理的预产期应该在今天到", app.Show());
-            Store store = TestServer.Get().Store;
-            lock (store.Lock) Assert.Equal(DateTime.Today.AddDays(100).ToString("yyyy-MM-dd"), user["due_date"]);
+            string kept = DateTime.Today.AddDays(100).ToString("yyyy-MM-dd");
+            kept = SetsTheDueDate(app, user, kept);
+            app.Do("drag DatePicker/Month 0 300");
+            SetsTheDueDate(app, user, kept);
         }
     }
 
