@@ -12,7 +12,7 @@ public class MedicalTests
     static AppSession OnMedicalHub(string phone)
     {
         AppSession app = AppSession.LoggedIn(phone);
-        app.Do("swipe Gallery -100");
+        app.Do("drag Gallery -100 0");
         app.Do("tap MainUiMedical(Clone)");
         Assert.Contains("MedicalActivity", app.Show());
         return app;
