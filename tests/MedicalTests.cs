@@ -52,12 +52,23 @@ public class MedicalTests
             Assert.Contains("Desc \"新生儿遗传代谢病筛查与治疗\"", list);
             app.Do("tap MedicalZjListCell(Clone)");
             AssertLogged(app, "\"http://content.example/webservice/viewExpert?id=E3\"");
+            app.Do("tap MedicalZjListActivity/SearchBtn");
+            app.Do("type SocialSearch/Search 苯丙酮");
+            app.Do("tap SocialSearch/SearchBtn");
+            string found = app.Show().Substring(app.Show().IndexOf("SocialSearch"));
+            Assert.Contains("Title \"苯丙酮尿症的饮食治疗\"", found);
+            Assert.DoesNotContain("什么是遗传代谢病", found);
+            app.Do("back");
             app.Do("back");
             app.Do("back");
 
             app.Do("tap Archives/Btn");
             AssertLogged(app, "UploadMedicalRecordFormAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"mUploadMedicalRecordId\", 1");
             Assert.StartsWith("answered UploadMedicalRecordFormAndroid", app.Do("answer 0 {}"));
+            app.Do("tap MedicalActivity/CloseBtn");
+            app.Do("tap BabyQueryBtn");
+            Assert.Contains("NewKnowledgeDetail\n    Title \"新生儿筛查结果查询\"", app.Show());
+            AssertLogged(app, "[webview] http://service.example/webservice/neonatalScreeningIndex?a=1");
         }
     }
 
@@ -74,6 +85,11 @@ public class MedicalTests
             Assert.DoesNotContain("Archives", hub);
             app.Do("tap Heart/Btn");
             Assert.Contains("李明 主任医师", app.Show());
+            app.Do("tap HeartDiseaseActivity/Diseases/MoreBtn");
+            string more = app.Show().Substring(app.Show().IndexOf("knowledgeBaseListActivity"));
+            Assert.Contains("Title \"先天性心脏病的孕期筛查\"", more);
+            Assert.DoesNotContain("遗传代谢病", more);
+            app.Do("back");
             app.Do("tap HeartDiseaseActivity/ConsultBtn");
             Assert.Contains("RemindText \"请先激活账号\"", app.Show());
             Assert.DoesNotContain("StartCustomerServiceChatFromAndroid", app.Log);
