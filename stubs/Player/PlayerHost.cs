@@ -53,7 +53,7 @@ namespace Player
         }
 
         /// <summary>
-        /// Runs one command: show | tap PATH | type PATH TEXT | swipe PATH DX | back | wait SECONDS | answer RESULT JSON | quit.
+        /// Runs one command: show | tap PATH | type PATH TEXT | drag PATH DX DY | back | wait SECONDS | answer RESULT JSON | quit.
         /// PATH = object names under the canvas joined by '/' (it may also start deeper; the first active match wins).
         /// Returns the output text ("" when there is nothing to say).
         /// </summary>
@@ -72,10 +72,9 @@ namespace Player
                         return Show();
                     case "tap":
                     case "type":
-                    case "swipe":
                     {
                         string path = rest, text = "";
-                        if (cmd != "tap")
+                        if (cmd == "type")
                         {
                             int s = rest.IndexOf(' ');
                             path = s < 0 ? rest : rest.Substring(0, s);
@@ -84,9 +83,15 @@ namespace Player
                         GameObject go = Find(path);
                         if (go == null) return "not found: " + path;
                         if (!eventSystem.enabled) return "input blocked (EventSystem disabled)";
-                        if (cmd == "tap") UnityHost.Click(go);
-                        else if (cmd == "swipe") UnityHost.Swipe(go, float.Parse(text, CultureInfo.InvariantCulture));
-                        else UnityHost.Type(go, text);
+                        if (cmd == "tap") UnityHost.Click(go); else UnityHost.Type(go, text);
+                        break;
+                    }
+                    case "drag":
+                    {
+                        string[] a = rest.Split(' ');
+                        GameObject go = a.Length == 3 ? Find(a[0]) : null;
+                        if (go == null) return "usage: drag PATH DX DY (object at PATH)";
+                        UnityHost.Drag(go, new Vector2(float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture)));
                         break;
                     }
                     case "back":
@@ -135,18 +140,19 @@ namespace Player
         /// <summary>Runs frames for this much game time.</summary>
         public void RunFor(float seconds)
         {
-            for (float game = 0; game < seconds && !UnityHost.QuitRequested; game += UnityHost.TimeStep) Step();
+            for (float game = 0; game < seconds && !UnityHost.QuitRequested; game += UnityHost.TimeStep) Step(false);
         }
 
         // Web requests are real: while anything is pending, let the worker threads get on between frames.
         private bool Busy { get { return UnityHost.PendingWork > 0 || Shell.HasAnswersDue; } }
 
-        private void Step()
+        // PAUSE: give the worker threads a moment while anything is pending (not while `wait` runs game time on).
+        private void Step(bool pause = true)
         {
             Shell.Deliver();
             try { UnityHost.Frame(); }
             catch (Exception e) { Console.Error.WriteLine("[player] " + e); }
-            if (Busy) Thread.Sleep(1);
+            if (pause && Busy) Thread.Sleep(1);
         }
 
         /// <summary>The active UI tree under the canvas, two spaces per depth: names, texts, input texts, toggles, disabled buttons.</summary>
@@ -173,6 +179,10 @@ namespace Player
             if (input != null) sb.Append(" [input \"").Append(Plain(input.text)).Append("\"]");
             Toggle toggle = t.GetComponent<Toggle>();
             if (toggle != null) sb.Append(toggle.isOn ? " [on]" : " [off]");
+            WMG_Axis_Graph graph = t.GetComponent<WMG_Axis_Graph>();
+            if (graph != null)
+                foreach (WMG_Series s in graph.lineSeries)
+                    sb.Append(" [").Append(s.seriesName).Append(':').Append(string.Concat(s.pointValues.ConvertAll(p => " (" + p.x.ToString(CultureInfo.InvariantCulture) + "," + p.y.ToString(CultureInfo.InvariantCulture) + ")"))).Append(']');
             Selectable selectable = t.GetComponent<Selectable>();
             if (selectable != null && !selectable.interactable) sb.Append(" (disabled)");
             sb.Append('\n');

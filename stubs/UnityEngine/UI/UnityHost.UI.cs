@@ -39,14 +39,17 @@ namespace UnityEngine
             data.pointerEnter = null;
         }
 
-        // A horizontal swipe on go by dx (begin drag, one drag, end drag), each to the nearest object from go upwards that handles it.
-        public static void Swipe(GameObject go, float dx)
+        // A drag on go by delta: begin, drag, end, all to the nearest object from go upwards that handles drags (as Unity's pointerDrag).
+        public static void Drag(GameObject go, Vector2 delta)
         {
             if (go == null || !go.activeInHierarchy || InputBlocked) return;
-            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, delta = new Vector2(dx, 0f), dragging = true };
-            ExecuteUp<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
-            ExecuteUp<IDragHandler>(go, h => h.OnDrag(data));
-            ExecuteUp<IEndDragHandler>(go, h => h.OnEndDrag(data));
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, delta = delta, dragging = true };
+            GameObject target = ExecuteUp<IDragHandler>(go, h => { });
+            if (target == null) return;
+            ExecuteOn<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
+            ExecuteOn<IDragHandler>(target, h => h.OnDrag(data));
+            data.dragging = false;
+            ExecuteOn<IEndDragHandler>(target, h => h.OnEndDrag(data));
         }
 
         // Enters text in the InputField on go: sets text (onValueChanged), then ends the edit (onEndEdit).
