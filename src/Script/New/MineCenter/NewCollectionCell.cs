@@ -36,8 +36,6 @@ public class NewCollectionCell : SelbenexCachedListViewItem, ISelbenexHttpReciev
     private void OnClickCollectionBut()
     {
         RequestRemoveCollection();
-
-        gameObject.GetComponent<SelbenexCachedListViewItem>().ViewParent.GetComponent<SelbenexCachedListView>().RemoveDataAndUpdateView(mData);
     }
 
     private void showDetail()
@@ -71,7 +69,7 @@ public class NewCollectionCell : SelbenexCachedListViewItem, ISelbenexHttpReciev
     {
         if (url.Equals("/webservice/removeCollection"))
         {
-
+            gameObject.GetComponent<SelbenexCachedListViewItem>().ViewParent.GetComponent<SelbenexCachedListView>().RemoveDataAndUpdateView(mData);
         }
     }
 
