@@ -61,7 +61,7 @@ namespace ServerStandIn
             };
         }
 
-        static bool CodeMatches(Call c, string phone, string code)
+        internal static bool CodeMatches(Call c, string phone, string code)
         {
             return code != "" && c.Store.Codes.TryGetValue(phone, out string last) && last == code;
         }

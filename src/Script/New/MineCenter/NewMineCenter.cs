@@ -58,6 +58,8 @@ public class NewMineCenter : SelbenexView, ISelbenexHttpReciever
 
     public override void OnViewShown(object data, object result)
     {
+        txtLoginPhone.transform.parent.gameObject.SetActive(MireDex.isLogin != 1);
+        GetComponentInChildren<LoginSuccessContent>(true).gameObject.SetActive(MireDex.isLogin == 1);
         if (!MireDex.needHide)
         {
             if (MireDex.userInfo.GetActivate() == "1")
@@ -257,6 +259,8 @@ public class NewMineCenter : SelbenexView, ISelbenexHttpReciever
 
     public void OnRequestSuccess(string url, JsonData data)
     {
+        RalraRix.HandlerLoginData(data, txtLoginPWD.text);
+        OnViewShown(null, null);
     }
 
     public void OnRequestError(string url, string status, string msg)

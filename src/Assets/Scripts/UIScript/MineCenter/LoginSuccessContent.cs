@@ -30,6 +30,7 @@ public class LoginSuccessContent : MonoBehaviour{
         btn_collection.onClick.AddListener(OnClickCollection);
         btn_extension.onClick.AddListener(OnClickExtension);
 	    btn_memberWelfare.onClick.AddListener(OnClickMemberWelfare);
+	    btn_CardPackage.onClick.AddListener(OnClickCardPackage);
 	    if (MireDex.needHide)
 	    {
 		    btn_memberWelfare.gameObject.SetActive(false);
@@ -83,8 +84,10 @@ public class LoginSuccessContent : MonoBehaviour{
 
 	private void ClickSigninEvent()
     {
-	    
-	    
+	    if (RalraRix.JudgeLogin(true))
+	    {
+		    ViewManager.inst.ShowWindow(SelbenexUtil.Instantiate("UIPrefabs/Signin/Sginin"));
+	    }
     }
 
 
