@@ -31,6 +31,7 @@ namespace ServerStandIn
                 s.Name = s.Id + Path.GetExtension(f.FileName ?? "");
                 using (MemoryStream m = new MemoryStream()) { f.CopyTo(m); s.Bytes = m.ToArray(); }
                 c.Store.Files[s.Name] = s;
+                if (s.FileType == "1" && c.Store.Accounts.TryGetValue(s.ObjectId, out Account owner)) owner["imgurl"] = s.Name;   // an avatar (FilloutInfo)
                 string url = "http://" + c.Http.Request.Host + "/upload/" + s.Name;
                 ServerApp.Log("stored " + f.FileName + " (" + s.Bytes.Length + " bytes) as " + url);
                 list.Add(new JsonObject { ["file_id"] = s.Id, ["imgurl"] = url, ["object_id"] = s.ObjectId, ["file_type"] = s.FileType });
