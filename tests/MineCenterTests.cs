@@ -88,7 +88,7 @@ public class MineCenterTests
     }
 
     [Fact]
-    public void TodayIsRefusedAsADueDate()
+    public void TodayIsRefusedAsADueDateAndTheCalculatorGivesOne()
     {
         string phone = Accounts.Register("abc12345");
         using (AppSession app = OnFilloutInfo(phone))
@@ -99,6 +99,16 @@ public class MineCenterTests
             Assert.Contains("Date \"" + DateTime.Today.ToString("yyyy-MM-dd") + "\"", app.Show());
             app.Do("tap SetBabyDateActivity/SaveBtn");
             Assert.Contains("合理的预产期应该在今天到", app.Show());
+
+            // the calculator: a last period on the 1st of January gives the 8th of October, taken back when it is a fair due date
+            app.Do("wait 3");
+            app.Do("tap SetBabyDateActivity/CalculationBtn");
+            app.Do("tap Picker/Month/Viewport/Content/DateText");
+            string due = DateTime.Today.Year + "-10-08";
+            Assert.Contains("DueDate \"" + due + "\"", app.Show());
+            app.Do("tap Picker/ConfirmBtn");
+            double ahead = (DateTime.ParseExact(due, "yyyy-MM-dd", CultureInfo.InvariantCulture) - DateTime.Today).TotalDays;
+            Assert.Contains(ahead > 0 && ahead <= 259 ? "Date \"" + due + "\"" : "合理的预产期应该在今天到", app.Show());
         }
         Assert.Equal("", Field(phone, "due_date"));
     }
@@ -225,6 +235,38 @@ public class MineCenterTests
             Assert.Contains("PayForApp", app.Show());
         }
         Assert.Equal("", Field(phone, "is_activate"));
+    }
+
+    [Fact]
+    public void GoOrderReadsThePurchaseNotesAndEveryPaymentStaysUnpaid()
+    {
+        string phone = Accounts.Register("abc12345");
+        using (AppSession app = InMineCenter(phone))
+        {
+            app.Do("tap ActiviteToggle");
+            app.Do("tap PayForApp/Panel/EnsureBtn");
+            Assert.Contains("购买须知", app.Show());
+            Assert.Contains("viewHelp?code=K103", app.Log);
+            app.Do("tap NewKnowledgeDetail/NextBtn");
+            app.Do("tap NewPayView/PayBg/EnsureBtn");
+            Assert.Contains("CallPayFormAndroid", app.Log);
+            Assert.Contains("Title \"支付失败\"", app.Show());
+            app.Do("tap NewPayView/BackBtn");
+
+            // the bank pays in a web page; back from it the app asks the server, which says unpaid
+            app.Do("tap ActiviteToggle");
+            app.Do("tap ActiviteToggle");
+            app.Do("tap PayForApp/Panel/EnsureBtn");
+            app.Do("tap NewKnowledgeDetail/NextBtn");
+            app.Do("tap NewPayView/PayBg/Types/ConstructionBank");
+            app.Do("tap NewPayView/PayBg/EnsureBtn");
+            Assert.Contains("建行支付", app.Show());
+            app.Do("back");
+            Assert.Contains("Title \"支付失败\"", app.Show());
+        }
+        Assert.Equal("", Field(phone, "need_pay"));
+        Store store = TestServer.Get().Store;
+        lock (store.Lock) Assert.Equal(2, store.Of("payorder", store.ByPhone(phone)).Count);
     }
 
     [Fact]
