@@ -189,9 +189,16 @@ public class MineCenterTests
     }
 
     [Fact]
-    public void SignInOnceADayThenTheCalendarShowsIt()
+    public void SignInOnceADayThenTheCalendarShowsItAndTheOtherButtons()
     {
         string phone = Accounts.Register("abc12345");
+        Store store = TestServer.Get().Store;
+        string id;
+        lock (store.Lock)
+        {
+            store.ByPhone(phone)["reg_type"] = "21";   // an account that may share to earn
+            id = store.ByPhone(phone).Id;
+        }
         using (AppSession app = InMineCenter(phone))
         {
             app.Do("tap SignBtn");
@@ -206,11 +213,12 @@ public class MineCenterTests
             Assert.Contains("已签到", app.Show());
 
             app.Do("tap Sginin/CloseBtn");
+            app.Do("tap ExtensionBtn");
             app.Do("tap CardPackageBtn");
             app.Do("tap CardPackage/Card");
             Assert.Contains("医疗直通车受理成功后", app.Show());
+            Assert.Matches("ShareToAndroid.*goShare.*" + id, app.Log);
         }
-        Store store = TestServer.Get().Store;
         lock (store.Lock) Assert.Single(store.Of("sign", store.ByPhone(phone)));
     }
 
@@ -278,8 +286,8 @@ public class MineCenterTests
         lock (store.Lock)
         {
             var codes = store.Of("activatecode", store.ByPhone(phone));
-            codes.Add(new JsonObject { ["code"] = "CODE-ONE", ["status"] = "1" });
-            codes.Add(new JsonObject { ["code"] = "CODE-TWO", ["status"] = "0" });
+            codes.Add(new JsonObject { ["code"] = "CODE-ONE", ["status"] = "0" });
+            codes.Add(new JsonObject { ["code"] = "CODE-TWO", ["status"] = "1" });
         }
         using (AppSession app = InMineCenter(phone))
         {
@@ -290,6 +298,10 @@ public class MineCenterTests
             Assert.Contains("Code \"CODE-ONE\"", shown);
             Assert.Contains("已使用", shown);
             Assert.Contains("Code \"CODE-TWO\"", shown);
+            app.Do("tap List/Viewport/Content/ActivateCodeCell/CopyBtn");
+            Assert.StartsWith("answered ClipboardManagerFormAndroid", app.Do("answer 0 {\"type\":\"1\"}"));
+            Assert.Contains("复制成功", app.Show());
+            Assert.Contains("\"CODE-ONE\"", app.Log);
         }
     }
 
