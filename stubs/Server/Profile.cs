@@ -48,7 +48,7 @@ namespace ServerStandIn
                 ["last_kid"] = c.User["last_kid"], ["user"] = Accounts.UserJson(c.User)
             }, "保存成功");
         }
-    
+
         /// <summary>A new phone for the account: 11 digits, used by no other account, with the last code made for it (the next login checks it).</summary>
         static Reply EditPhone(Call c)
         {
