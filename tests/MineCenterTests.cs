@@ -302,6 +302,11 @@ public class MineCenterTests
             Assert.StartsWith("answered ClipboardManagerFormAndroid", app.Do("answer 0 {\"type\":\"1\"}"));
             Assert.Contains("复制成功", app.Show());
             Assert.Contains("\"CODE-ONE\"", app.Log);
+            app.Do("tap NewMyActivationActivity/BackBtn");
+            app.Do("tap MemberWelfareBtn");
+            app.Do("tap MemberWelfare/WelfareBtn");
+            app.Do("tap WelfareInstructions/ReceiveBtn");
+            Assert.Contains("领取成功~", app.Show());
         }
     }
 
