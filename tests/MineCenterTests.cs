@@ -114,6 +114,36 @@ public class MineCenterTests
     }
 
     [Fact]
+    public void TheWeightToolAsksForTheBodyAndThePersonCenterPageSavesIt()
+    {
+        string phone = Accounts.Register("abc12345");
+        Store store = TestServer.Get().Store;
+        lock (store.Lock) store.ByPhone(phone)["due_date"] = DateTime.Today.AddDays(100).ToString("yyyy-MM-dd");
+        using (AppSession app = AppSession.LoggedIn(phone))
+        {
+            app.Do("tap SmallToolBtn");
+            app.Do("tap HospitalToolsItem2/WeightBtn");
+            Assert.Contains("请先前往个人中心设置您的身高体重~", app.Show());
+            app.Do("tap YesBut");
+            app.Do("type PersonCenterMoreActivity/Nickname/Input 小丽");
+            app.Do("tap PersonCenterMoreActivity/SaveBtn");
+            Assert.Contains("身高未填写", app.Show());
+            app.Do("wait 3");
+            app.Do("type PersonCenterMoreActivity/Height/Input 160");
+            app.Do("type PersonCenterMoreActivity/Weight/Input 50");
+            app.Do("type PersonCenterMoreActivity/PeriodAndCycle/Period/Input 5");
+            app.Do("type PersonCenterMoreActivity/PeriodAndCycle/Cycle/Input 28");
+            app.Do("tap PersonCenterMoreActivity/SaveBtn");
+            Assert.DoesNotContain("PersonCenterMoreActivity", app.Show());
+            app.Do("tap HospitalToolsItem2/WeightBtn");
+            Assert.DoesNotContain("身高体重", app.Show());
+        }
+        Assert.Equal("50", Field(phone, "weight"));
+        Assert.Equal("28", Field(phone, "cycles"));
+        Assert.Equal("小丽", Field(phone, "nickname"));
+    }
+
+    [Fact]
     public void TheAvatarFromThePhoneIsWhatTheNextLoginAnswers()
     {
         string phone = Accounts.Register("abc12345");
