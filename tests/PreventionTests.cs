@@ -145,4 +145,26 @@ public class PreventionTests
             Logged(app, "StartWebViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"StartWebViewId\", \"http://content.example/webservice/viewKnowledge?id=201\"");
         }
     }
+
+    [Fact]
+    public void MyFavouritesListRemoveAndOpen()
+    {
+        string phone = Accounts.Register("abc12345");
+        string login = Accounts.Post("login", "{\"phone\":\"" + phone + "\",\"password\":\"abc12345\"}");
+        var data = System.Text.Json.Nodes.JsonNode.Parse(login)["data"];
+        foreach (string kid in new[] { "101", "201" })
+            Accounts.Post("addCollection", "{\"userid\":\"" + data["userid"] + "\",\"token\":\"" + data["token"] + "\",\"kid\":\"" + kid + "\",\"type\":\"1\"}");
+        using (AppSession app = AppSession.LoggedIn(phone))
+        {
+            app.Do("tap BackImage/BackBtn");
+            app.Do("tap LoginSuccessContent/CollectionBtn");
+            Assert.Matches("孕期营养：每天喝多少牛奶[\\s\\S]*备孕前要做哪些准备", app.Show());
+            app.Do("tap NewCollectionCell/RemoveBtn");
+            Assert.DoesNotContain("孕期营养", app.Show());
+            app.Do("tap NewCollectionCell");
+            Logged(app, "StartWebViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"StartWebViewId\", \"http://content.example/webservice/viewKnowledge?id=101\"");
+        }
+        Store store = TestServer.Get().Store;
+        lock (store.Lock) Assert.Equal("101", Store.Text(store.Of("collections", store.ByPhone(phone)).Single()["id"]));
+    }
 }
