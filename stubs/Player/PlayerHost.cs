@@ -53,7 +53,7 @@ namespace Player
         }
 
         /// <summary>
-        /// Runs one command: show | tap PATH | type PATH TEXT | back | wait SECONDS | answer RESULT JSON | quit.
+        /// Runs one command: show | tap PATH | type PATH TEXT | drag PATH DX DY | back | wait SECONDS | answer RESULT JSON | quit.
         /// PATH = object names under the canvas joined by '/' (it may also start deeper; the first active match wins).
         /// Returns the output text ("" when there is nothing to say).
         /// </summary>
@@ -84,6 +84,14 @@ namespace Player
                         if (go == null) return "not found: " + path;
                         if (!eventSystem.enabled) return "input blocked (EventSystem disabled)";
                         if (cmd == "tap") UnityHost.Click(go); else UnityHost.Type(go, text);
+                        break;
+                    }
+                    case "drag":
+                    {
+                        string[] a = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        GameObject go = a.Length == 3 ? Find(a[0]) : null;
+                        if (go == null) return "usage: drag PATH DX DY (an active object)";
+                        UnityHost.Drag(go, float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture));
                         break;
                     }
                     case "back":

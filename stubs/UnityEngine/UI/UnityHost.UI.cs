@@ -39,6 +39,22 @@ namespace UnityEngine
             data.pointerEnter = null;
         }
 
+        // A swipe on go by (dx, dy) in five steps: begin drag, drags, end drag, each to the nearest object from go upwards that handles it.
+        public static void Drag(GameObject go, float dx, float dy)
+        {
+            if (go == null || !go.activeInHierarchy || InputBlocked) return;
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, dragging = true, pointerEnter = go };
+            ExecuteUp<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+            for (int i = 0; i < 5; i++)
+            {
+                data.delta = new Vector2(dx / 5, dy / 5);
+                data.position += data.delta;
+                ExecuteUp<IDragHandler>(go, h => h.OnDrag(data));
+            }
+            ExecuteUp<IEndDragHandler>(go, h => h.OnEndDrag(data));
+            data.dragging = false;
+        }
+
         // Enters text in the InputField on go: sets text (onValueChanged), then ends the edit (onEndEdit).
         public static void Type(GameObject go, string text)
         {
