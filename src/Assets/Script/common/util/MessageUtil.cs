@@ -167,6 +167,7 @@ public class MessageUtil
     /// <param name="listener"></param>
     public void GetConversationList(ISelbenexMessageStatusListener listener)
     {
+        this.listener = listener;
         try
         {
             mGetConversationOperationId = SelbenexNativeManager.inst.GetConversationListFromMobile();

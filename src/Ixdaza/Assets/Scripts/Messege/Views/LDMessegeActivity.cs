@@ -14,7 +14,7 @@ public class LDMessegeActivity : SelbenexView
     // Use this for initialization
     void Start()
     {
-
+        StartCoroutine(RalraRix.DelayToInvokeDo(() => GetComponentInChildren<LDSystemSendMSgActivity>().OnViewShown("1", null), 0f));
     }
 
 
