@@ -49,6 +49,8 @@ public class SocialTests
             app.Do("tap Gallery");
             Assert.Contains("EntertainmentActivity", app.Show());
             app.Do("tap Scroll/Content/Radio");
+            app.Do("tap FashionMom/GoBtn");
+            app.Do("tap Baomihui/GoBtn");
             app.Do("tap Scroll/Content/Video");
             string shown = app.Show();
             string preparing = shown.Substring(shown.IndexOf("NewVideoFragment1"), shown.IndexOf("NewVideoFragment2") - shown.IndexOf("NewVideoFragment1"));
@@ -65,6 +67,8 @@ public class SocialTests
             Assert.Contains("孕期小报：补钙的正确方法", shown);
             app.Do("tap NewsItem(Clone)/Bg");
             LogHas(app, "[native] RadioStationPlayFormAndroid");
+            LogHas(app, "[native] PushToFashionMomViewFormAndroid");
+            LogHas(app, "[native] PushToCircleFriendViewFormAndroid");
             LogHas(app, "StartWebViewFromAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"StartWebViewId\", \"http://video.example/v/3\"");
             LogHas(app, "\"http://service.example/news/121\"");
         }
