@@ -44,8 +44,8 @@ public class SocialTests
     {
         using (AppSession app = AppSession.LoggedIn(Accounts.Register("abc12345")))
         {
-            app.Do("swipe Gallery -100");
-            app.Do("swipe Gallery -100");
+            app.Do("drag Gallery -100 0");
+            app.Do("drag Gallery -100 0");
             app.Do("tap Gallery");
             Assert.Contains("EntertainmentActivity", app.Show());
             app.Do("tap Scroll/Content/Radio");
@@ -80,7 +80,7 @@ public class SocialTests
         string phone = Accounts.Register("abc12345");
         using (AppSession app = AppSession.LoggedIn(phone))
         {
-            for (int i = 0; i < 3; i++) app.Do("swipe Gallery -100");
+            for (int i = 0; i < 3; i++) app.Do("drag Gallery -100 0");
             app.Do("tap Gallery");
             Assert.Contains("ShoppingMallActivity", app.Show());
             app.Do("tap Shop/GoBtn");
