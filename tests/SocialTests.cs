@@ -90,6 +90,47 @@ public class SocialTests
     }
 
     [Fact]
+    public void FriendsSearchByPhoneAddBackKeepANoteBlacklistAndDelete()
+    {
+        Account a = User(Accounts.Register("abc12345"), "小红");
+        string phone = Accounts.Register("abc12345");
+        Account b = User(phone, "小明");
+        As(a, "addFriend", ",\"friend_id\":\"" + b.Id + "\"");
+        using (AppSession app = AppSession.LoggedIn(phone))
+        {
+            app.Do("tap BackImage/BackBtn");
+            app.Do("tap LoginSuccessContent/FriendBtn");
+            Assert.DoesNotContain("NewFriendCell", app.Show());
+            app.Do("tap AddBtn");
+            app.Do("tap SearchBtn");
+            Assert.Contains("搜索信息不能为空", app.Show());
+            app.Do("type AddFriendActivity/Phone " + a["phone"]);
+            app.Do("tap SearchBtn");
+            Assert.Contains("Name \"小红\"", app.Show());
+            app.Do("tap FriendCell(Clone)/Bg");
+            app.Do("tap OperationBtn");
+            Assert.Contains("您已成功发送添加好友申请", app.Show());
+            app.Do("back");
+            app.Do("back");
+            Assert.Contains("Name \"小红\"", app.Show());
+            app.Do("tap NewFriendCell(Clone)/Bg");
+            app.Do("tap RemarkBtn");
+            app.Do("type DialogSaveInputField/InputField 红红");
+            app.Do("tap YesBut");
+            app.Do("tap BlackBtn");
+            string shown = app.Show();
+            Assert.Contains("Name \"红红\"", shown);
+            Assert.Contains("移出黑名单", shown);
+            app.Do("tap OperationBtn");
+            Assert.Contains("确定删除好友“红红”吗？", app.Show());
+            app.Do("tap Panel/OkBtn");
+            Assert.Contains("加为好友", app.Show());
+        }
+        Assert.Contains("\"list\":[]", As(a, "getFriendList", ""));
+        Assert.Contains("\"is_black\":\"1\"", As(b, "searchFriend", ",\"phone\":\"" + a["phone"] + "\""));
+    }
+
+    [Fact]
     public void FriendRulesOnTheServer()
     {
         var (a, b) = Friends();
@@ -108,5 +149,41 @@ public class SocialTests
         Assert.Contains("\"list\":[]", As(a, "getFriendList", ""));
         Assert.Contains("小红请求添加您为好友", As(b, "getMessageList", ",\"msg_type\":\"4\""));
         Assert.Contains("\"list\":[]", As(b, "getMessageList", ",\"msg_type\":\"1\""));
+    }
+
+    [Fact]
+    public void MessageHubListsTheConversationsSentFromThePhoneAndTheSystemNotices()
+    {
+        var (a, b) = Friends();
+        Store store = TestServer.Get().Store;
+        lock (store.Lock)
+            store.Of("notice", b).Add(new JsonObject { ["msg_type"] = "1", ["ConversationType"] = 1, ["Content"] = "您的孕期档案已建立", ["SendTime"] = "2026-12-01 09:00" });
+        using (AppSession app = AppSession.LoggedIn(b["phone"]))
+        {
+            app.Do("tap BackImage/BackBtn");
+            app.Do("tap LoginSuccessContent/FriendBtn");
+            app.Do("tap NewFriendCell(Clone)/Bg");
+            app.Do("tap SendMsgBtn");
+            Assert.StartsWith("answered StartChatInterfaceFromAndroid", app.Do("answer 0 {\"Content\":\"你好，小红\"}"));
+            app.Do("back");
+            app.Do("back");
+            app.Do("tap Tabs/MessageToggle");
+            string shown = app.Show();
+            Assert.Contains("Title \"系统消息\"", shown);
+            Assert.Contains("您的孕期档案已建立", shown);
+            Assert.Contains("Name \"小红\"", shown);
+            Assert.Contains("LastMsg \"你好，小红\"", shown);
+            app.Do("tap MessageItem(Clone)");
+            Assert.Contains("Msg \"你好，小红\"", app.Show());
+            app.Do("type Bottom/Input 明天一起去产检吗");
+            app.Do("tap Bottom/SendBtn");
+            Assert.Contains("Msg \"明天一起去产检吗\"", app.Show());
+            app.Do("tap MessageActivity/BackBtn");
+            app.Do("back");
+            app.Do("tap Tabs/LoginToggle");
+            app.Do("tap Tabs/MessageToggle");
+            Assert.Contains("LastMsg \"明天一起去产检吗\"", app.Show());
+            LogHas(app, "SendMessageToAndroid");
+        }
     }
 }
