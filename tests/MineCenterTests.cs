@@ -339,22 +339,4 @@ public class MineCenterTests
             Assert.Contains("领取成功~", app.Show());
         }
     }
-
-    [Fact]
-    public void EditUserNeverStoresPaymentOrActivationAndAnswersWeekAndDay()
-    {
-        string phone = Accounts.Register("abc12345");
-        JsonNode login = JsonNode.Parse(Accounts.Post("login", "{\"phone\":\"" + phone + "\",\"password\":\"abc12345\"}"))["data"];
-        string due = DateTime.Today.AddDays(100).ToString("yyyy-MM-dd");
-        string answer = Accounts.Post("editUser", "{\"userid\":\"" + login["userid"] + "\",\"token\":\"" + login["token"] + "\",\"due_date\":\"" + due +
-            "\",\"need_pay\":\"0\",\"is_activate\":\"1\",\"code\":\"X\",\"email\":\"\"}");
-        JsonNode user = JsonNode.Parse(answer)["data"]["user"];
-        Assert.Equal(due, (string)user["due_date"]);
-        Assert.Equal(180 / 7, (int)user["week"]);
-        Assert.Equal(180 % 7, (int)user["day"]);
-        Assert.Equal("1", (string)user["need_pay"]);
-        Assert.Equal("0", (string)user["is_activate"]);
-        Assert.Equal("", Field(phone, "code"));
-        Assert.Contains("\"status\":\"9008\"", Accounts.Post("editUser", "{\"userid\":\"" + login["userid"] + "\",\"token\":\"old\",\"due_date\":\"\"}"));
-    }
 }

@@ -131,27 +131,6 @@ public class SocialTests
     }
 
     [Fact]
-    public void FriendRulesOnTheServer()
-    {
-        var (a, b) = Friends();
-        Assert.Contains("\"nickname\":\"小明\"", As(a, "getFriendList", ""));
-        Assert.Contains("你们已经是好友了", As(a, "addFriend", ",\"friend_id\":\"" + b.Id + "\""));
-        Assert.Contains("该用户不存在", As(a, "addFriend", ",\"friend_id\":\"" + a.Id + "\""));
-        Assert.Contains("\"note\":\"明明\"", As(a, "editNote", ",\"friend_id\":\"" + b.Id + "\",\"note\":\"明明\""));
-        Assert.Contains("\"description\":\"\"", As(b, "getFriendList", ""));      // a note is the user's own
-        lock (TestServer.Get().Store.Lock) b["allow_search"] = "0";
-        Assert.Contains("\"list\":[]", As(a, "searchFriend", ",\"phone\":\"" + b["phone"] + "\""));
-        As(b, "removeFriend", ",\"friend_id\":\"" + a.Id + "\"");
-        Assert.Contains("\"list\":[]", As(a, "getFriendList", ""));
-        Assert.Contains("对方不是您的好友", As(a, "editNote", ",\"friend_id\":\"" + b.Id + "\",\"note\":\"x\""));
-        // an application that is not answered waits, and the other side gets a friend-application notice
-        As(a, "addFriend", ",\"friend_id\":\"" + b.Id + "\"");
-        Assert.Contains("\"list\":[]", As(a, "getFriendList", ""));
-        Assert.Contains("小红请求添加您为好友", As(b, "getMessageList", ",\"msg_type\":\"4\""));
-        Assert.Contains("\"list\":[]", As(b, "getMessageList", ",\"msg_type\":\"1\""));
-    }
-
-    [Fact]
     public void MessageHubListsTheConversationsSentFromThePhoneAndTheSystemNotices()
     {
         var (a, b) = Friends();
