@@ -13,16 +13,11 @@ namespace ServerStandIn
                 Reply.Ok(new JsonObject { ["insurance"] = c.Store.Insurance.TryGetValue(c.User.Id, out JsonObject p) ? p.DeepClone() : null }));
         }
 
-        static bool Is(JsonObject item, string key, string value)
-        {
-            return value == "" || !item.ContainsKey(key) || Store.Text(item[key]) == value;
-        }
-
-        /// <summary>Stored push items of the asked type for the week/day (1 daily must-do, 3 recipes...), with the day's counts.</summary>
+        /// <summary>Push items (content kind "kpush") of the asked type for the week/day (1 daily must-do, 3 recipes...), with the day's counts.</summary>
         static Reply KpushList(Call c)
         {
-            var day = c.Store.Knowledge.Where(k => Is(k, "week", c["week"]) && Is(k, "day", c["day"])).ToList();
-            var list = day.Where(k => Is(k, "type", c["type"]) && Is(k, "tool_type", c["tool_type"])).Select(k => (JsonNode)k.DeepClone());
+            var day = Content.Where(c.Store.Of("kpush"), c, "week", "day").ToList();
+            var list = Content.Where(day, c, "type", "tool_type").Select(k => (JsonNode)k.DeepClone());
             return Reply.Ok(new JsonObject
             {
                 ["daily_cnt"] = day.Count(k => Store.Text(k["type"]) == "1"),

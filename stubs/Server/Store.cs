@@ -34,7 +34,6 @@ namespace ServerStandIn
         public readonly Dictionary<string, Account> Sessions = new Dictionary<string, Account>();   // by token
         public readonly Dictionary<string, string> Codes = new Dictionary<string, string>();        // phone -> last code made
         public readonly Dictionary<string, List<JsonObject>> Lists = Content.Load();                   // editorial content by kind (content.json), then per-user records
-        public List<JsonObject> Knowledge { get { return Of("kpush"); } }                           // daily push items (type, week, day, title, url...)
         public readonly Dictionary<string, JsonObject> Insurance = new Dictionary<string, JsonObject>(); // userid -> policy
         public readonly Dictionary<string, StoredFile> Files = new Dictionary<string, StoredFile>(); // by stored name
 
