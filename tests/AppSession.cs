@@ -63,6 +63,8 @@ public sealed class AppSession : IDisposable
         string line;
         while ((line = process.StandardOutput.ReadLine()) != null && line != "> " + marker)
             if (line != "> " + command) lines.Add(line);
+        // standard error comes on another pipe: wait until it has caught up with the marker too
+        for (int i = 0; i < 500 && line != null && !Log.Contains("> " + marker); i++) System.Threading.Thread.Sleep(10);
         return string.Join("\n", lines) + (line == null ? "\n(the player ended)" : "");
     }
 

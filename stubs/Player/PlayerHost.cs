@@ -262,7 +262,11 @@ namespace Player
             string line;
             while (!host.Quit && (line = Console.ReadLine()) != null)
             {
-                if (Console.IsInputRedirected && line.Trim().Length > 0) Console.WriteLine("> " + line.Trim());
+                if (Console.IsInputRedirected && line.Trim().Length > 0)
+                {
+                    Console.WriteLine("> " + line.Trim());
+                    Console.Error.WriteLine("> " + line.Trim());   // the log of what came before is complete when this line arrives
+                }
                 string output = host.Run(line);
                 if (output.Length > 0) Console.WriteLine(output);
             }
