@@ -209,6 +209,10 @@ public class MineCenterTests
             Assert.Contains("密码修改成功", app.Show());
             app.Do("tap TextSize/Max");
             Assert.Contains("SendTextSizeTYpeToAndroid(\"Canvas\", \"RecieveMessageFormMobile\", \"SendTextSizeTYpeToId\", \"3\")", app.Log);
+            Assert.Matches("Size \"\\d+\\.\\d\\d M\"", app.Show());   // the data folder and the phone's own cache
+            app.Do("tap ClearCacheBtn");
+            Assert.Contains("Size \"0M\"", app.Show());
+            Assert.Contains("Key_User_Account", System.IO.File.ReadAllText(System.IO.Path.Combine(app.DataDir, "PlayerPrefs.json")));
             app.Do("tap LogoutBtn");
             app.Do("tap NewDialogConfig/Panel/OkBtn");
             Assert.Contains("立即登录", app.Show());

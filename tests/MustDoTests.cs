@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using ServerStandIn;
 using Xunit;
 
@@ -64,15 +65,19 @@ public class MustDoTests
             Assert.Contains("TaiJiaoYinyue", music);
             Assert.Contains("Name \"摇篮曲\"", music);
             Assert.Contains("Author \"勃拉姆斯\"", music);
-            Assert.False(File.Exists(Path.Combine(app.DataDir, "yaolanqu.mp3")));
+            Assert.False(File.Exists(Path.Combine(app.DataDir, "files", "yaolanqu.mp3")));
 
             app.Do("tap TaiJiaoMusicCell/PlayBtn");
             Store store = TestServer.Get().Store;
             byte[] served;
             lock (store.Lock) served = store.Files["yaolanqu.mp3"].Bytes;
-            Assert.Equal(served, File.ReadAllBytes(Path.Combine(app.DataDir, "yaolanqu.mp3")));
-            app.Do("wait 2");
-            Assert.Contains("PlayTime \"00:01\"", app.Show());   // the one-second clip played to its end
+            Assert.Equal(served, File.ReadAllBytes(Path.Combine(app.DataDir, "files", "yaolanqu.mp3")));
+            app.Do("wait 10");
+            app.Do("tap TaiJiaoMusicCell/PlayBtn");
+            string paused = Regex.Match(app.Show(), "PlayTime \"00:(\\d+)\"").Groups[1].Value;
+            Assert.True(int.Parse(paused) >= 10);   // the three-minute song plays on until it is paused
+            app.Do("wait 10");
+            Assert.Contains("PlayTime \"00:" + paused + "\"", app.Show());
         }
     }
 

@@ -73,10 +73,11 @@ public class PreventionTests
         {
             app.Do("tap MainUiPreVention");
             app.Do("tap ExpertsAnswer/Btn");
+            Assert.Contains("孕早期总是犯困正常吗", app.Show());
+            app.Do("tap Tabs/Experts");
             string shown = app.Show();
-            Assert.Contains("孕早期总是犯困正常吗", shown.Substring(shown.IndexOf("ExpertsAnswerAll")));
-            Assert.DoesNotContain("孕早期总是犯困正常吗", shown.Substring(shown.IndexOf("ExpertsAnswerExperts")));
-            Assert.Contains("唐筛高风险需要做羊穿吗", shown.Substring(shown.IndexOf("ExpertsAnswerExperts")));
+            Assert.DoesNotContain("孕早期总是犯困正常吗", shown);
+            Assert.Contains("唐筛高风险需要做羊穿吗", shown);
 
             app.Do("tap AskBtn");
             app.Do("tap ExpertsBtn");
@@ -91,8 +92,9 @@ public class PreventionTests
             app.Do("tap ExpertsAnswerAsk/SubmitBtn");
             shown = app.Show();
             Assert.DoesNotContain("ExpertsAnswerAsk", shown);
-            Assert.Contains("孕32周腿抽筋", shown.Substring(shown.IndexOf("ExpertsAnswerMine")));
-            Assert.Contains("孕32周腿抽筋", shown.Substring(shown.IndexOf("ExpertsAnswerExperts"), shown.IndexOf("ExpertsAnswerMine") - shown.IndexOf("ExpertsAnswerExperts")));
+            Assert.Contains("孕32周腿抽筋", shown);
+            app.Do("tap Tabs/Mine");
+            Assert.Contains("孕32周腿抽筋", app.Show());
             app.Do("tap ExpertsAnswerMine/List/Viewport/Content/ExpertsAnswerCell");
             Logged(app, "PushToExpertsAnswerContentToAndroid");
             Logged(app, "\"zhuiwen\"");

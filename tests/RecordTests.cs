@@ -68,7 +68,7 @@ public class RecordTests
             Assert.Contains("RecordBtn\n          Text \"结束\"", app.Show());
             app.Do("tap GongSuoJiLu/Scroll/Content/RecordBtn");
             app.Do("tap GongSuoJiLu/Scroll/Content/RecordBtn");
-            app.Do("wait 30");
+            app.Do("wait 70");
             app.Do("tap GongSuoJiLu/Scroll/Content/RecordBtn");
             string shown = app.Show();
             Assert.Matches("Continue \"1分\\d+秒\"\n\\s*Space \"0分\\d+秒\"[\\s\\S]*Continue \"0分\\d+秒\"\n\\s*Space \"-\"", shown);
@@ -103,6 +103,18 @@ public class RecordTests
             Assert.Contains("胎动次数偏低", shown);
             Store store = TestServer.Get().Store;
             lock (store.Lock) Assert.Equal("2", Store.Text(store.Of("fetal_moves", user).Single()["move_count"]));
+
+            // a second hour with four movements: the verdict judges the count that was sent
+            app.Do("tap TaiDongJiLu/Scroll/Content/RecordBtn");
+            for (int i = 0; i < 4; i++)
+            {
+                app.Do("tap TaiDongJiLu/Scroll/Content/RecordBtn");
+                app.Do("wait 300");
+            }
+            app.Do("wait 3600");
+            shown = app.Show();
+            Assert.Contains("胎动正常", shown);
+            Assert.Matches("Space \"4\"\n\\s*Status \"正常\"", shown);
 
             app.Do("back");
             app.Do("tap HospitalToolsItem2/FetalMoveBtn");

@@ -53,10 +53,12 @@ public class SocialTests
             app.Do("tap Baomihui/GoBtn");
             app.Do("tap Scroll/Content/Video");
             string shown = app.Show();
-            string preparing = shown.Substring(shown.IndexOf("NewVideoFragment1"), shown.IndexOf("NewVideoFragment2") - shown.IndexOf("NewVideoFragment1"));
-            Assert.Contains("备孕检查须知", preparing);
-            Assert.DoesNotContain("孕期瑜伽入门", preparing);
-            Assert.Contains("孕期瑜伽入门", shown.Substring(shown.IndexOf("NewVideoFragment2")));
+            Assert.Contains("备孕检查须知", shown);
+            Assert.DoesNotContain("孕期瑜伽入门", shown);
+            app.Do("tap Tabs/HuaiyunBtn");
+            shown = app.Show();
+            Assert.Contains("孕期瑜伽入门", shown);
+            Assert.DoesNotContain("备孕检查须知", shown);
             app.Do("tap BabyVideoCell(Clone)/Bg");
             app.Do("tap CloseBtn");
             app.Do("tap EntertainmentActivity/CloseBtn");

@@ -11,7 +11,7 @@ namespace Player
     /// <summary>
     /// Gets every currentActivity.Call(method, receiverObject, receiverFunction, operationId, args...): logs it to standard error,
     /// returns the default for a call that returns a value, and answers the way the phone does, through UnitySendMessage:
-    /// a call that waits for the user stays pending until <see cref="Answer"/>; a payment answers at the next frame;
+    /// a call that waits for the user stays pending until <see cref="Answer"/>; a payment and the cache size answer at the next frame;
     /// the messaging calls answer from <see cref="ChatStore"/>. The native chat screen (StartChatInterfaceFromAndroid) waits for
     /// the user: `answer 0 {"Content":"..."}` is a message the user sends there.
     /// </summary>
@@ -46,6 +46,8 @@ namespace Player
             {
                 NativeCall call = new NativeCall { Method = method, Receiver = (string)args[0], Function = (string)args[1], OperationId = Convert.ToString(args[2]), Args = args };
                 if (method == "CallPayFormAndroid") Queue(call, PaymentResult, "{}");
+                else if (method == "ClearCacheFromAndroid")   // type "1" asks the size of the shell's own cache, "2" clears it: it keeps none
+                    Queue(call, "0", "{\"type\":" + JsonSerializer.Serialize(Convert.ToString(args[3])) + ",\"size\":\"0\"}");
                 else if (WaitsForUser.Contains(method)) pending.Add(call);
                 else if (Chat.Answers(method, args, out string data)) Queue(call, "0", data);
             }

@@ -166,9 +166,9 @@ namespace Player
         private static void Print(StringBuilder sb, Transform t, int depth, Vector3 offset)
         {
             if (!t.gameObject.activeSelf) return;
-            Vector3 pos = offset + t.localPosition;
+            Vector3 pos = offset + Slot(t);
             sb.Append(' ', depth * 2).Append(t.name);
-            if (OffScreen(pos))
+            if (OffScreen(pos) && !ShowsChild(t, pos))
             {
                 sb.Append(" (off-screen)\n");
                 return;
@@ -187,6 +187,35 @@ namespace Player
             if (selectable != null && !selectable.interactable) sb.Append(" (disabled)");
             sb.Append('\n');
             foreach (Transform child in Children(t)) Print(sb, child, depth + 1, pos);
+        }
+
+        // Whether a child of T (at POS) or one below it is on screen by its own position (a scrolled content's panel).
+        private static bool ShowsChild(Transform t, Vector3 pos)
+        {
+            foreach (Transform child in Children(t))
+                if (child.gameObject.activeSelf && (!OffScreen(pos + Slot(child)) || ShowsChild(child, pos + Slot(child)))) return true;
+            return false;
+        }
+
+        // Where T sits in its parent: its own position, or in a horizontal scroll's content with a layout group, the slot that
+        // Unity's layout gives it in one row (the stand-in does no layout): a grid cell, or its own width in a row.
+        private static Vector3 Slot(Transform t)
+        {
+            Transform parent = t.parent;
+            ScrollRect scroll = parent == null ? null : parent.GetComponentInParent<ScrollRect>();
+            GridLayoutGroup grid = parent == null ? null : parent.GetComponent<GridLayoutGroup>();
+            HorizontalLayoutGroup row = parent == null ? null : parent.GetComponent<HorizontalLayoutGroup>();
+            if (scroll == null || scroll.content != parent || scroll.vertical || (grid == null && row == null)) return t.localPosition;
+            float x = 0;
+            foreach (Transform child in Children(parent))
+            {
+                if (!child.gameObject.activeSelf) continue;
+                RectTransform rect = child as RectTransform;
+                float width = grid != null ? grid.cellSize.x + grid.spacing.x : (rect == null ? 0 : rect.sizeDelta.x) + row.spacing;
+                if (child == t) return new Vector3(x + width / 2, t.localPosition.y, t.localPosition.z);
+                x += width;
+            }
+            return t.localPosition;
         }
 
         private static string Plain(string s)
@@ -220,7 +249,7 @@ namespace Player
             if (found != null) return found;
             foreach (Transform child in Children(parent))
             {
-                Vector3 pos = offset + child.localPosition;
+                Vector3 pos = offset + Slot(child);
                 if (!child.gameObject.activeSelf || (!offScreen && OffScreen(pos))) continue;
                 found = Search(child, parts, pos, offScreen);
                 if (found != null) return found;
@@ -232,7 +261,7 @@ namespace Player
         {
             foreach (Transform child in Children(parent))
             {
-                Vector3 pos = offset + child.localPosition;
+                Vector3 pos = offset + Slot(child);
                 if (!child.gameObject.activeSelf || (!offScreen && OffScreen(pos))) continue;
                 if (child.name != parts[i] && child.name != parts[i] + "(Clone)") continue;
                 if (i == parts.Length - 1) return child;

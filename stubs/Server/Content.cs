@@ -26,6 +26,16 @@ namespace ServerStandIn
             return all;
         }
 
+        /// <summary>A white 1 x 1 PNG: the art of the editorial items.</summary>
+        public static readonly byte[] BlankPicture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC");
+
+        /// <summary>The file names of the pictures (imgurl) that an item names, in its nested lists too.</summary>
+        public static IEnumerable<string> Pictures(JsonNode n)
+        {
+            if (n is JsonObject o) return o.SelectMany(kv => kv.Key == "imgurl" ? new[] { Store.Text(kv.Value) } : Pictures(kv.Value));
+            return n is JsonArray a ? a.SelectMany(Pictures) : Enumerable.Empty<string>();
+        }
+
         /// <summary>The items whose KEY equals what the request sends for it (a missing or empty value in either keeps the item).</summary>
         public static IEnumerable<JsonObject> Where(IEnumerable<JsonObject> items, Call c, params string[] keys)
         {

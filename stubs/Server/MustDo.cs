@@ -14,7 +14,7 @@ namespace ServerStandIn
         }
 
         /// <summary>Music and stories by type_code ("T00" ends in 00: every code under "T"), keyword = an item's id or part of its title;
-        /// the audio each item names is served under upload/audio/.</summary>
+        /// the audio each item names is served under upload/audio/, as long as the item says (total_time, in seconds).</summary>
         static Reply FetalRecords(Call c)
         {
             string code = c["type_code"], k = c["keyword"];
@@ -26,7 +26,7 @@ namespace ServerStandIn
                 string name = Store.Text(i["url"]);
                 if (name != "" && !c.Store.Files.ContainsKey(name))
                     c.Store.Files[name] = new StoredFile { Id = Store.Text(i["id"]), Name = name, ContentType = "audio/mpeg",
-                        Bytes = Enumerable.Range(0, 16000).Select(b => (byte)(b * 7)).ToArray() };   // one second at 128 kbit/s
+                        Bytes = Enumerable.Range(0, 16000 * (int.TryParse(Store.Text(i["total_time"]), out int s) ? s : 1)).Select(b => (byte)(b * 7)).ToArray() };   // 128 kbit/s
             }
             return Reply.Ok(Content.Page(c, items));
         }

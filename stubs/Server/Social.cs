@@ -39,9 +39,10 @@ namespace ServerStandIn
             r.Auth("webservice/addGroupMember", c => Join(c, "group/" + c["group_id"], new JsonObject { ["id"] = c["member_id"] }));
             r.Auth("webservice/joinFamily", c => Join(c, "family/" + c["family_id"], new JsonObject { ["id"] = c["member_id"], ["role"] = c["role"] }));
 
-            // system notices of the user by msg_type (1 system, 2 checks, 4 friend applications), newest first
+            // notices by msg_type (1 system, 2 checks, 4 friend applications): the platform's (content) and the user's own, newest first
             r.Auth("webservice/getMessageList", c => Reply.Ok(Content.Page(c,
-                Enumerable.Reverse(c.Store.Of("notice", c.User)).Where(n => c["msg_type"] == "" || Store.Text(n["msg_type"]) == c["msg_type"])
+                Enumerable.Reverse(c.Store.Of("system_notices").Concat(c.Store.Of("notice", c.User)).ToList())
+                    .Where(n => c["msg_type"] == "" || Store.Text(n["msg_type"]) == c["msg_type"]).OrderByDescending(n => Store.Text(n["SendTime"]))
                     .Select(n => new JsonObject { ["Content"] = n.DeepClone() }))));
         }
 

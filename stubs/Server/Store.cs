@@ -37,6 +37,13 @@ namespace ServerStandIn
         public readonly Dictionary<string, JsonObject> Insurance = new Dictionary<string, JsonObject>(); // userid -> policy
         public readonly Dictionary<string, StoredFile> Files = new Dictionary<string, StoredFile>(); // by stored name
 
+        public Store()
+        {
+            // the pictures that editorial items name: blank placeholders, served like the uploads
+            foreach (string name in Lists.Values.SelectMany(l => l).SelectMany(Content.Pictures).Where(n => n != ""))
+                Files[name] = new StoredFile { Id = name, Name = name, ContentType = "image/png", Bytes = Content.BlankPicture };
+        }
+
         /// <summary>The list of this kind (editorial content from content.json, or one that calls add to), made when first asked.</summary>
         public List<JsonObject> Of(string kind)
         {

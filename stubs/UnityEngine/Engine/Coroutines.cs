@@ -43,6 +43,7 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal double resumeAt;
+        internal float waited;      // game seconds asked of WaitForSeconds so far
         internal int yieldFrame;
         internal bool finished;
 
@@ -74,7 +75,10 @@ namespace UnityEngine
             }
         }
 
-        // Counted in UnityHost.PendingWork: blocked on time, a web request or a custom instruction.
+        // The longest delay a window takes (Splash): a coroutine that has waited longer in all is a timer, not work under way.
+        internal const float ShortDelay = 1.5f;
+
+        // Counted in UnityHost.PendingWork: blocked on a short delay, a web request or a custom instruction.
         internal bool Pending
         {
             get
@@ -82,7 +86,7 @@ namespace UnityEngine
                 if (finished) return false;
                 switch (waitFor)
                 {
-                    case WaitForSeconds _: return true;
+                    case WaitForSeconds _: return waited <= ShortDelay + 1e-4f;
                     case AsyncOperation op: return !op.isDone;
                     case CustomYieldInstruction cy: return cy.keepWaiting;
                     default: return false;
@@ -106,7 +110,7 @@ namespace UnityEngine
                 if (y is IEnumerator inner && !(y is CustomYieldInstruction)) { stack.Push(inner); continue; }
                 waitFor = y;
                 yieldFrame = Time.frameCount;
-                if (y is WaitForSeconds ws) resumeAt = Time.timeD + ws.seconds;
+                if (y is WaitForSeconds ws) { resumeAt = Time.timeD + ws.seconds; waited += ws.seconds; }
                 return;
             }
             finished = true;

@@ -67,13 +67,13 @@ namespace UnityEngine
         public static string deviceModel => "StandIn Phone";
     }
 
-    // Values live in PlayerPrefs.json under Application.persistentDataPath, written on every change.
+    // Values live in PlayerPrefs.json beside Application.persistentDataPath (not in it), written on every change.
     public static class PlayerPrefs
     {
         static Dictionary<string, JsonElement> values;
         static string loadedFrom;
 
-        static string FilePath => Path.Combine(UnityHost.DataPath, "PlayerPrefs.json");
+        static string FilePath => Path.Combine(UnityHost.AppPath, "PlayerPrefs.json");
         static Dictionary<string, JsonElement> Values
         {
             get

@@ -25,12 +25,14 @@ namespace UnityEngine
         public static string ResourcesRoot { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static bool QuitRequested { get; set; }
         public static string SceneName { get; set; } = "Start";
-        internal static string DataPath { get; private set; } = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
+        // As on Android: the app's folder holds persistentDataPath (files/) and, beside it, the PlayerPrefs file.
+        internal static string AppPath { get; private set; } = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
+        internal static string DataPath => Path.Combine(AppPath, "files");
         internal static string Version { get; private set; } = "1.0.0";
 
-        public static void Configure(string persistentDataPath, string version)
+        public static void Configure(string appDataPath, string version)
         {
-            if (!string.IsNullOrEmpty(persistentDataPath)) DataPath = Path.GetFullPath(persistentDataPath);
+            if (!string.IsNullOrEmpty(appDataPath)) AppPath = Path.GetFullPath(appDataPath);
             if (!string.IsNullOrEmpty(version)) Version = version;
             Directory.CreateDirectory(DataPath);
         }

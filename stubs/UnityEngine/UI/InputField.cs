@@ -54,8 +54,19 @@ namespace UnityEngine.UI
         internal void HostType(string value)
         {
             ActivateInputField();
-            text = value;
+            text = Typed(value ?? "");
             m_OnEndEdit.Invoke(m_Text);
+        }
+
+        // What typing VALUE leaves in a field of this content type: a number field takes digits, a leading '-' and (decimal) one '.'.
+        string Typed(string value)
+        {
+            if (m_ContentType != ContentType.IntegerNumber && m_ContentType != ContentType.DecimalNumber) return value;
+            System.Text.StringBuilder kept = new System.Text.StringBuilder();
+            foreach (char c in value)
+                if ((c >= '0' && c <= '9') || (c == '-' && kept.Length == 0)
+                    || (c == '.' && m_ContentType == ContentType.DecimalNumber && kept.ToString().IndexOf('.') < 0)) kept.Append(c);
+            return kept.ToString();
         }
 
         protected void UpdateLabel()

@@ -29,6 +29,7 @@ public class TiDongJiLu : SelbenexView, ISelbenexHttpReciever
 
     private int ClickCount;
     private int TaiDongCount;
+    private int mSavedCount;//已提交的胎动次数
     
     private string startTimeYMD;
     private string startTimeHMS;
@@ -121,6 +122,7 @@ public class TiDongJiLu : SelbenexView, ISelbenexHttpReciever
         scripts.mStartTime.text = startTimeYMD;
         scripts.mContinueTime.text = startTimeHMS;
         scripts.mSpaceTime.text = TaiDongCount.ToString();
+        scripts.SetTaiDongStatus(TaiDongCount.ToString());
         
         SaveRecord(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),TaiDongCount);
         
@@ -162,6 +164,7 @@ public class TiDongJiLu : SelbenexView, ISelbenexHttpReciever
         request ["start_time"] = start;
         request ["duration"] = 3600;
         request["move_count"] = continueInt;
+        mSavedCount = continueInt;
         
         mHttpRequest.RequestUrlByPost ("/webservice/addFetalmoveRecord", request);	
         
@@ -217,14 +220,14 @@ public class TiDongJiLu : SelbenexView, ISelbenexHttpReciever
             //胎动记录的提示信息  ---记录成功之后，进行相应的判断
             ViewManager.inst.ShowToast("记录成功~");
             
-            if (TaiDongCount >= 3 && TaiDongCount <= 5)
+            if (mSavedCount >= 3 && mSavedCount <= 5)
             {
                 mInfoText.text = "胎动正常，准妈妈要记得每天定时监测哟！";
-            }else if (TaiDongCount <= 3)
+            }else if (mSavedCount <= 3)
             {
                 mInfoText.text = "胎动次数偏低，建议重新监测或咨询医生！";
 
-            }else if (TaiDongCount >= 5)
+            }else if (mSavedCount >= 5)
             {
                 mInfoText.text = "胎动次数偏高，建议重新监测或咨询医生！";
 
