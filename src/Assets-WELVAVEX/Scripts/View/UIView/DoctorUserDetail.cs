@@ -95,6 +95,10 @@ public class DoctorUserDetail : SelbenexView, ISelbenexHttpReciever
     /// </summary>
     private void OnClickChanJianReportBut()
     {
+        if (mShouQuanData == null)
+        {
+            return;
+        }
         if (mShouQuanData.optString("auth_cjbgd").Equals("0"))
         {
             RequestaddMedicalApply("2");
@@ -114,6 +118,10 @@ public class DoctorUserDetail : SelbenexView, ISelbenexHttpReciever
     /// </summary>
     private void OnClickBChaoDanBut()
     {
+        if (mShouQuanData == null)
+        {
+            return;
+        }
         if (mShouQuanData.optString("auth_bcd").Equals("0"))
         {
             RequestaddMedicalApply("3");
@@ -133,6 +141,10 @@ public class DoctorUserDetail : SelbenexView, ISelbenexHttpReciever
     /// </summary>
     private void OnClickOtherBut()
     {
+        if (mShouQuanData == null)
+        {
+            return;
+        }
         if (mShouQuanData.optString("auth_cjhyd").Equals("0"))
         {
             RequestaddMedicalApply("1");
