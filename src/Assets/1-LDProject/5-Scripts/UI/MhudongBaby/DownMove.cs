@@ -79,7 +79,7 @@ public class DownMove : SelbenexView, IDragHandler, IPointerDownHandler, IPointe
     public void OnPointerUp(PointerEventData eventData)
     {
         SelbenexUtil.Log(transform.localPosition + "抬起---------------------------"+eventData.position);
-        if (transform.position.y < postion.y + 300 && transform.position.y > postion.y - 100)
+        if (transform.position.y < postion.y + 300 && transform.position.y > postion.y - 100 && transform.position.x < postion.x + 200 && transform.position.x > postion.x - 200)
         { 
             if (transform.position.x < postion.x + 200)
             {
