@@ -168,7 +168,7 @@ public class LDBaby : SelbenexMonobehaviour, IDragHandler
     {
         if (babyInstance != null)
         {
-            babyInstance.SetActive(false);
+            Destroy(babyInstance);
         }
     }
 
