@@ -102,7 +102,8 @@ public class LDPersonCenterMoreActivity : SelbenexView,ISelbenexHttpReciever {
         }else if (!et_weight.isFocused)
         {
             weightIsForcus = false;
-            if (float.Parse(et_weight.text)<20 || float.Parse(et_weight.text)>250)
+            float weightValue;
+            if (float.TryParse(et_weight.text, out weightValue) && (weightValue < 20 || weightValue > 250))
             {
 				ViewManager.inst.ShowToast("抱歉，合理的体重范围是20kg~250kg");
                 return;
@@ -119,7 +120,8 @@ public class LDPersonCenterMoreActivity : SelbenexView,ISelbenexHttpReciever {
         }else if (!et_height.isFocused)
         {
             heightIsForcus = false;
-            if (float.Parse(et_height.text) < 100 || float.Parse(et_height.text) > 250)
+            float heightValue;
+            if (float.TryParse(et_height.text, out heightValue) && (heightValue < 100 || heightValue > 250))
             {
 				ViewManager.inst.ShowToast("抱歉，合理的身高范围是100cm~250cm~");
                 return;
@@ -337,7 +339,14 @@ public class LDPersonCenterMoreActivity : SelbenexView,ISelbenexHttpReciever {
         }
         httpParams["period"] = et_Period.text;
         httpParams["cycles"] = et_cycle.text;
-        httpParams["last_mens"] = mLastMenstrualText.text;
+        if ("未填写" != mLastMenstrualText.text && !string.IsNullOrEmpty(mLastMenstrualText.text))
+        {
+            httpParams["last_mens"] = mLastMenstrualText.text;
+        }
+        else
+        {
+            httpParams["last_mens"] = string.Empty;
+        }
 
         if ("register".Equals(isRegister))
         {
