@@ -56,7 +56,7 @@ public class LDAddFriendActivity : SelbenexView,ISelbenexHttpReciever {
 		JsonData data= new JsonData();
 		data["userid"]=MireDex.userInfo.getUid();
 		data["token"]=MireDex.userInfo.getToken();
-		data["phone"]=et_phone.text;
+		data["phone"]=search_key_code;
 		data["now_page"]=now_page;
 		data["page_size"]=15;
 
@@ -121,7 +121,12 @@ public class LDAddFriendActivity : SelbenexView,ISelbenexHttpReciever {
 			List<object> list=new List<object>();
 			List<GameObject> prefabList=new List<GameObject>();
 			for (int i = 0; i < data.Count; i++) {
-				list.Add(data[i]);
+				JsonData json=data[i];
+				json["mClickType"]=mClickType;
+				if("groupDoctor".Equals(mClickType)){
+					json["group_id"]=group_id;
+				}
+				list.Add(json);
 				prefabList.Add (FriendPrefab);
 			}
 			mListView.AddListDataAndUpdateTableView(list,prefabList);
