@@ -34,6 +34,7 @@ public class LDSearchMyFriendActivity : SelbenexView {
 			mFriendData = (JsonData)data;
 		} else {
 			mFriendData = new JsonData ();
+			mFriendData.SetJsonType (JsonType.Array);
 		}
 	}
 	void mCLickCancelEvent(){
