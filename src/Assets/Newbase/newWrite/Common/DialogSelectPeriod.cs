@@ -77,6 +77,7 @@ public class DialogSelectPeriod : SelbenexView
     /// </summary>
     private void mClickOkEvent()
     {
+        OnMoveChange(Vector2.zero);
         OnResult(SelectRole);
         mClickCancelEvent();
     }
