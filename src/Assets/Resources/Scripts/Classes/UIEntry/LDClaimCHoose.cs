@@ -37,7 +37,7 @@ public class LDClaimCHoose : SelbenexView {
 	}
 	
 	void OnDestroy () {
-		if (Messenger.eventTable.ContainsKey (OpenInsuranceLoadImgUiId))
+		if (OpenInsuranceLoadImgUiId != null && Messenger.eventTable.ContainsKey (OpenInsuranceLoadImgUiId))
 		{
 			SelbenexNativeManager.inst.UnregisterOperationCallback (OpenInsuranceLoadImgUiId, mLoadImgFInish);
 		}
