@@ -29,6 +29,7 @@ public class HealthyItemHuaiYun : SelbenexView
         yunqianquanBtn.onClick.AddListener(yunqianquan);
         yunmabangzhuBtn.onClick.AddListener(yunmabangzhu);
         wenzhenshiBtn.onClick.AddListener(wenzhenshi);
+        meirirenwuBtn.onClick.AddListener(meirirenwu);
     }
 
     void meiritaijiao()
