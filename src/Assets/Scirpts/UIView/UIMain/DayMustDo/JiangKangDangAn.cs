@@ -221,8 +221,7 @@ public class JiangKangDangAn : SelbenexView, ISelbenexHttpReciever
         if(MireDex.userInfo.getSex()==0)
         {
             float mHeight = -1;
-            float.TryParse(MireDex.userInfo.getHeight(), out mHeight);
-            if(mHeight==-1)
+            if(!float.TryParse(MireDex.userInfo.getHeight(), out mHeight))
             {
                 mHeight = 155.8f;
             }
@@ -232,8 +231,7 @@ public class JiangKangDangAn : SelbenexView, ISelbenexHttpReciever
         else
         {
             float mHeight = -1;
-            float.TryParse(MireDex.userInfo.getHeight(), out mHeight);
-            if (mHeight == -1)
+            if (!float.TryParse(MireDex.userInfo.getHeight(), out mHeight))
             {
                 mHeight = 167.1f;
             }
