@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Selbenex;
 using LitJson;
+using System.Globalization;
 
 public class NewFuWeiCell : SelbenexCachedListViewItem {
 
@@ -26,8 +27,8 @@ public class NewFuWeiCell : SelbenexCachedListViewItem {
 			return;
 		}
 
-		int recordSize;
-		if (int.TryParse (mData.optString ("size"),out recordSize)) {
+		float recordSize;
+		if (float.TryParse (mData.optString ("size"), NumberStyles.Float, CultureInfo.InvariantCulture, out recordSize)) {
 			if (recordSize >= minSize && recordSize <= maxSize) {
 				mStatusText.text = "正常";
 				mStatusText.color = new Color32 (100, 131, 147, 255);
@@ -40,6 +41,8 @@ public class NewFuWeiCell : SelbenexCachedListViewItem {
 				mStatusText.text = "偏高";
 				mStatusText.color = new Color32 (254, 154, 57, 255);
 			}
+		} else {
+			mStatusText.text = "";
 		}
 	}
 }

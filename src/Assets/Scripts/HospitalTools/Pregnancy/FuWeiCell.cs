@@ -2,6 +2,7 @@ using Selbenex;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
+using System.Globalization;
 
 public class FuWeiCell : SelbenexCachedListViewItem {
 	public Text mStartTime;
@@ -28,8 +29,8 @@ public class FuWeiCell : SelbenexCachedListViewItem {
 			return;
 		}
 		else{
-			int num ;
-			if(int.TryParse(mData.optString("size"),out num))
+			float num ;
+			if(float.TryParse(mData.optString("size"), NumberStyles.Float, CultureInfo.InvariantCulture, out num))
 			{
 				if(num >= mMin && num <= mMax)
 				{
@@ -47,6 +48,10 @@ public class FuWeiCell : SelbenexCachedListViewItem {
 					mStatusText.text = "偏高";
 					mStatusText.color = new Color32( 254, 154, 57, 255);
 				}
+			}
+			else
+			{
+				mStatusText.text = "";
 			}
 		}
 	}
