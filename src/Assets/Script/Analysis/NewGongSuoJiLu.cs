@@ -106,7 +106,7 @@ public class NewGongSuoJiLu : SelbenexView,ISelbenexHttpReciever
 			mGSJL.mStartTime.text = startTimeHMS;
 			mGSJL.mContinueTime.text = continueStr;
 
-			SaveRecord (DateTime.Now.ToString ("yyyy-MM-dd HH:mm:ss"),continueStr);
+			SaveRecord (startDateTime.ToString ("yyyy-MM-dd HH:mm:ss"),continueStr);
 
 			if (mStartTime.Count == 1) {
 				mGSJL.mSpaceTime.text = "-";
