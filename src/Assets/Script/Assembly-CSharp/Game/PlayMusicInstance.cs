@@ -240,7 +240,7 @@ public class PlayMusicInstance : MonoBehaviour
                 Debug.LogError("本地播放错误就删掉本地的音乐   " + url);
                 File.Delete(url);
             }
-            StartCoroutine(mDownLoadNetworkMusic("http://service.example/upload/" + mCurrentName));
+            StartCoroutine(mDownLoadNetworkMusic("http://service.example/upload/audio/" + mCurrentName));
         }
         www.Dispose();
     }
