@@ -102,6 +102,8 @@ public class TaiJiaoMusicCell : SelbenexCachedListViewItem, MusicDownLoadProgres
         }
         else
         {
+            mMounthImg.gameObject.SetActive(true);
+            mMounthText.gameObject.SetActive(true);
             mMounthText.text = mData.optString("lable");
         }
         //设置播放按钮的状态
