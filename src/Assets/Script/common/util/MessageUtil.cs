@@ -143,6 +143,10 @@ public class MessageUtil
 
     public void ConnectRongyun(String rytoken, ISelbenexMessageStatusListener listener = null)
     {
+        if (listener != null)
+        {
+            this.listener = listener;
+        }
         OpenMessageReceiveListener();
 
         if (string.IsNullOrEmpty(rytoken))
