@@ -133,6 +133,9 @@ public class knowledgeBaseListActivity : SelbenexView, ISelbenexHttpReciever {
 	public void OnRequestError(string url, string status, string msg)
 	{
 		RalraRix.HandleError (status, msg);
+		if (nextPageIndex > 1) {
+			nextPageIndex --;
+		}
 		listView.NotifyHeaderLoaded ();
 		listView.NotifyFooterLoaded (false);
 	}
