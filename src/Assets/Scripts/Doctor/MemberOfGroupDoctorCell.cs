@@ -32,7 +32,9 @@ public class MemberOfGroupDoctorCell : SelbenexCachedListViewItem {
 	}
 
 	private void showData(){
-		mImageDownloader = iv_user.gameObject.AddComponent<SelbenexImageDownloader> ();
+		if (mImageDownloader == null) {
+			mImageDownloader = iv_user.gameObject.AddComponent<SelbenexImageDownloader> ();
+		}
 		tv_name.text = mData.optString("name");
 		mImageDownloader.Download (mData.optString("imgurl"),0);
 		if (!mData.optString ("doctor_id").Equals (mData.optString ("create_id"))) {
