@@ -95,6 +95,10 @@ public class NewBChaoDan : SelbenexView, ISelbenexHttpReciever
         {
             weekStr = week.ToString();
         }
+        if (mData == null)
+        {
+            return;
+        }
         JsonData list = mData["list"];
         for (int i = 0; i < list.Count; i++)
         {
