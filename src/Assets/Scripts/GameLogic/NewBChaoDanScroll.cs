@@ -118,13 +118,13 @@ public class NewBChaoDanScroll : MonoBehaviour, IEndDragHandler, IBeginDragHandl
 
     public void setDueWeekPosition(int due_week)
     {
-        if (due_week < 0)
+        if (due_week < leftNumber)
         {
-            due_week = 0;
+            due_week = leftNumber;
         }
-        else if (due_week > total-1)
+        else if (due_week > leftNumber + total - 1)
         {
-            due_week = total-1;
+            due_week = leftNumber + total - 1;
         }
         StopCoroutine();
         if (mCurrentPosiCoroutine == null)
