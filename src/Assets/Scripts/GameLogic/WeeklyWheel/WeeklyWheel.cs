@@ -58,7 +58,7 @@ public class WeeklyWheel: SelbenexMonobehaviour, IDragHandler, IEndDragHandler
 			Vector3 euler = new Vector3(0, 0, angle);
 			group.localRotation = Quaternion.Euler(euler);
 			value = (value + 40)%40;
-			SetCurrentSelected(value - 1);
+			SetCurrentSelected(value);
 		}
 	}
     
