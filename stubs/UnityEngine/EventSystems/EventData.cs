@@ -12,6 +12,7 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
         public bool dragging { get; set; }
         public bool eligibleForClick { get; set; }
         public GameObject pointerEnter { get; set; }

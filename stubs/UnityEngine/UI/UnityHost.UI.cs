@@ -43,7 +43,7 @@ namespace UnityEngine
         public static void Drag(GameObject go, Vector2 delta)
         {
             if (go == null || !go.activeInHierarchy || InputBlocked) return;
-            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, delta = delta, dragging = true };
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, delta = delta, pressPosition = (Vector2)go.transform.position - delta, dragging = true };
             GameObject target = ExecuteUp<IDragHandler>(go, h => { });
             if (target == null) return;
             ExecuteOn<IBeginDragHandler>(target, h => h.OnBeginDrag(data));

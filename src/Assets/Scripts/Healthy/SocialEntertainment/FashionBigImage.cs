@@ -130,7 +130,7 @@ public class FashionBigImage : SelbenexView, IPointerClickHandler
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (eventData.delta.x < 0)
+        if (eventData.position.x - eventData.pressPosition.x < 0)
         {
             if (mData.optInt("index") == mAllData.Count - 1)
             {
