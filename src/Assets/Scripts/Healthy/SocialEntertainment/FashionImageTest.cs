@@ -36,7 +36,14 @@ public class FashionImageTest : SelbenexCachedListViewItem
 
         JsonData mJsonData = mData["data"];
 
-        mHeaderdownloader = image.gameObject.AddComponent<SelbenexImageDownloader>();
+        if (mHeaderdownloader == null)
+        {
+            mHeaderdownloader = image.gameObject.GetComponent<SelbenexImageDownloader>();
+        }
+        if (mHeaderdownloader == null)
+        {
+            mHeaderdownloader = image.gameObject.AddComponent<SelbenexImageDownloader>();
+        }
         height = mJsonData.optFloat("height", -1) * 750 / mJsonData.optFloat("width", -1);
         if (height > 5000f)
         {
