@@ -135,11 +135,13 @@ public class FashionPregnantCell : SelbenexCachedListViewItem, ISelbenexHttpReci
     {
         if (url.Equals("/webservice/addCollection"))
         {
+            mData["is_collect"] = (JsonData)"1";
             mCollectionImage.sprite = mYSCImg;
             collectionText.text = "已收藏";
         }
         else if (url.Equals("/webservice/removeCollection"))
         {
+            mData["is_collect"] = (JsonData)"0";
             mCollectionImage.sprite = mWSCImg;
             collectionText.text = "收藏";
         }
