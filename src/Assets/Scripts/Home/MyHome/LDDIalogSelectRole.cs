@@ -51,6 +51,7 @@ public class LDDIalogSelectRole : SelbenexView {
 	}
 
 	void mClickOkEvent() {
+		OnMoveChange (Vector2.zero);
 		OnResult (SelectRole);
 		mClickCancelEvent ();
 	}

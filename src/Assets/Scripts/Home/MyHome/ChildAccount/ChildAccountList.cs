@@ -58,6 +58,10 @@ public class ChildAccountList : SelbenexView, ISelbenexHttpReciever
 
 	void mSelectRoleSuccess(JsonData selectData)
 	{
+		if (selectData == null)
+		{
+			return;
+		}
 		Debug.LogError (selectData.ToJson());
 		RequestAddChildAccountNumber(selectData.optString("value"));
 	}
