@@ -60,6 +60,10 @@ public class BChaoDan : SelbenexView, ISelbenexHttpReciever {
 
 	private void buttonAction(Button but)
 	{
+		if (mData == null)
+		{
+			return;
+		}
 		mTimeText.text = but.name +"周B超单正常范围";
 
 
