@@ -114,7 +114,7 @@ public class GongSuoJiLu : SelbenexView,ISelbenexHttpReciever {
 			mItem.mContinueTime.text = strMinAna;
 
             //保存数据
-            SaveRecord(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), strMinAna);
+            SaveRecord(startDateTime.ToString("yyyy-MM-dd HH:mm:ss"), strMinAna);
 
 
 			if(mStartTime.Count == 1)
