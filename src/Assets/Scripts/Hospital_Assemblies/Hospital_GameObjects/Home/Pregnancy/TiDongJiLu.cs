@@ -124,7 +124,7 @@ public class TiDongJiLu : SelbenexView, ISelbenexHttpReciever
         scripts.mSpaceTime.text = TaiDongCount.ToString();
         scripts.SetTaiDongStatus(TaiDongCount.ToString());
         
-        SaveRecord(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),TaiDongCount);
+        SaveRecord(startTimeYMD + " " + startTimeHMS,TaiDongCount);
         
         SelbenexUtil.InsertToParent(mBottomTrans,timePerfab);
         
