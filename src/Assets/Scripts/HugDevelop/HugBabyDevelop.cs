@@ -265,7 +265,7 @@ public class HugBabyDevelop : SelbenexView, ISelbenexHttpReciever
         else if ("/webservice/getDevelopKnowledgeList".Equals(url))//知识文章
         {
             SelbenexUtil.Log(" =============================== " + data.ToJson());
-            if (data!=null && data.Keys.Contains("list"))
+            if (data!=null && data.Keys.Contains("list") && data["list"].Count > 0)
             {
                 JsonData dataList1 = data["list"][0];
                 ViewManager.inst.ShowWindow(SelbenexUtil.Instantiate("UIPrefabs/Main/BabyDevelop/DialogHugBabyDevelop"), dataList1, Transition.PushInFromBottom);
