@@ -346,7 +346,7 @@ public class HeaderMainUI : SelbenexView
     //初始化显示界面
     void initSHow()
     {
-        initWeek();
+        initWeek(goList.Count > 0);
         initDay();
         upDataShow();
     }
