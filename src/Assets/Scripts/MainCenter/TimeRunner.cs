@@ -186,10 +186,11 @@ public class TimeRunner : SelbenexView, IDragHandler, IEndDragHandler
         {
             if (status != 4)
             {
+                CalculationLeftAndRight(speed);
             }
             status = 4;
         }
-        else if (200 < d && d < 220)
+        else if (230 < d && d < 250 && d != 240)
         {
             if (status != 5)
             {
