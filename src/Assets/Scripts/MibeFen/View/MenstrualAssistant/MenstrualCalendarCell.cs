@@ -255,6 +255,7 @@ public class MenstrualCalendarCell : SelbenexView, ISelbenexHttpReciever
                     break;
                 }
             }
+            selectmark = day;
         }
 
     }
@@ -268,7 +269,7 @@ public class MenstrualCalendarCell : SelbenexView, ISelbenexHttpReciever
         ShowDate(date, DateGrid, data["list"]);
         if (data["list"] != null && selectTime.Month == date.Month && selectTime.Year == date.Year)
         {
-            SetTOdayOrOperationShow(date > DateTime.Now, data["list"][int.Parse(selectmark) - 1]);
+            SetTOdayOrOperationShow(new DateTime(date.Year, date.Month, int.Parse(selectmark)) > DateTime.Today, data["list"][int.Parse(selectmark) - 1]);
         }
     }
 
