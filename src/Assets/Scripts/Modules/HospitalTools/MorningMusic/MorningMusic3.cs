@@ -29,6 +29,7 @@ public class MorningMusic3 : SelbenexView, ISelbenexHttpReciever {
 	}
 	
 	void UpdateData(){
+		nextPageIndex = 1;
 		RequestListData (1);
 	}
 
