@@ -32,6 +32,7 @@ public class MorningMusic4 : SelbenexView, ISelbenexHttpReciever {
 	}
 	
 	void UpdateData(){
+		nextPageIndex = 1;
 		RequestListData (1);
 	}
 
