@@ -126,6 +126,7 @@ public class LDManageMyHomeMoreActivity : SelbenexView, ISelbenexHttpReciever
             if (json.optString("id").Equals(data.optString("family_id")))
             {
                 textData.RemoveAt(i);
+                prefabList.RemoveAt(i);
                 mListView.NotifyViewUpdate();
             }
         }
