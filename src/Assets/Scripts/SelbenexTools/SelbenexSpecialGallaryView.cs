@@ -306,6 +306,11 @@ namespace Selbenex
                 return;
             }
             mCurrentIndex = index;
+            for(int i = 0; i < mData.Count && i <= index + 1; i++){
+                if(!mCreateItems.ContainsKey(i)){
+                    CreateItemOnIndex(i);
+                }
+            }
 
             float width = Math.Abs(mChildSize.width);
             ScrollTo(-width * mCurrentIndex - width / 2, THRESHOLD_OF_FLING*2);
