@@ -137,7 +137,7 @@ public class LDSettingActivity : SelbenexView, ISelbenexHttpReciever {
 
         GameObject obj = SelbenexUtil.Instantiate("UIPrefabs/PersonCenter/EditPhone");
         var phone = obj.GetComponent<EditPhone>();
-        if ("未绑定手机号".Equals(mPhoneText.text)) {
+        if ("绑定手机号".Equals(mPhoneText.text)) {
             phone.type = 1;
         }
         else {
