@@ -47,7 +47,7 @@ using System;
             {
                 SelbenexUtil.Log("listData == null ============");
                 mDayImageRect1.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 0);
-                mDayImageRect1.GetComponentInParent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 0);
+                mDayImageRect1.parent.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 0);
                 mDayImageRect1.gameObject.SetActive(false);
               return;
             }
@@ -63,7 +63,7 @@ using System;
 
             float height = listData.Count * 123;
             mDayImageRect1.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
-            mDayImageRect1.GetComponentInParent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+            mDayImageRect1.parent.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
         }
 
         private void RequestEveryDayData1(string week, string day)
