@@ -91,9 +91,9 @@ public class ChoosePeople : SelbenexView
 
     public void AddOrDeleteData(string name, string id)
     {
-        if (mAddName.Contains(name))
+        if (mAddId.Contains(id))
         {
-            mAddName.Remove(name);
+            mAddName.RemoveAt(mAddId.IndexOf(id));
             mAddId.Remove(id);
         }
         else
@@ -120,6 +120,8 @@ public class ChoosePeople : SelbenexView
     {
         if (!isAllChoose)
         {
+            mAddId = new List<string>(mAllId);
+            mAddName = new List<string>(mAllName);
             mNextText.text = "下一步(" + mAllId.Count + ")";
             ChangeListData(1);
             Messenger.Broadcast<bool>("ChangeIsChoose", true);
@@ -152,7 +154,7 @@ public class ChoosePeople : SelbenexView
     {
         StringBuilder idBuilder = new StringBuilder();
         StringBuilder nameBuilder = new StringBuilder();
-        if (!isAllChoose)
+        if (!isAllChoose || mAddId.Count != mAllId.Count)
         {
             if (mAddId.Count < 1)
             {
