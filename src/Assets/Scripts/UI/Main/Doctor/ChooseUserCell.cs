@@ -52,7 +52,7 @@ public class ChooseUserCell : SelbenexCachedListViewItem
             SelbenexUtil.Log("mdata为空");
         }
         SelbenexUtil.Log(id + "[===shou到消息===" + userid);
-        if (userid.Contains(id))
+        if (System.Array.IndexOf(userid.Split('~'), id) >= 0)
         {
             SelbenexUtil.Log("这是发送结果===== " + mData.optString("nickname"));
             switch (status)
