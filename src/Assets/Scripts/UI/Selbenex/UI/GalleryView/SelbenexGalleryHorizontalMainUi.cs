@@ -99,16 +99,16 @@ namespace Selbenex
             totalWidth = mData.Count * 480;
             content.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, totalWidth);
             
+            if (defaultIndex > 0 && defaultIndex < viewList.Count)
+            {
+                mCurrentIndex = defaultIndex;
+            }
             for(int i = 0; i < mData.Count; i++)
             {
                 if(i <= mCurrentIndex + 2)
                 {
                     CreateItemOnIndex(i);
                 }
-            }
-            if (defaultIndex > 0 && defaultIndex < viewList.Count)
-            {
-                mCurrentIndex = defaultIndex;
             }
 
             var width = Math.Abs(mChildSize.x);
@@ -321,6 +321,10 @@ namespace Selbenex
                 return;
             }
             this.mCurrentIndex = index;
+            for (int i = 0; i <= index; i++)
+            {
+                CreateItemOnIndex(i);
+            }
             GameObject go = this.mCreateItems[mCurrentIndex];
             if (go)
             {
