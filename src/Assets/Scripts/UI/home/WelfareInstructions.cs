@@ -76,7 +76,7 @@ public class WelfareInstructions : SelbenexView,ISelbenexHttpReciever {
         if("/webservice/getFileListByCondition".Equals(url))
         {
             JsonData mDataJsonObject = data["list"];
-            if (mDataJsonObject != null)
+            if (mDataJsonObject != null && mDataJsonObject.Count > 0)
             {
                 JsonData mJsonData = mDataJsonObject[0];
                 Debug.LogError("      "+mJsonData.ToJson());
@@ -129,7 +129,7 @@ public class WelfareInstructions : SelbenexView,ISelbenexHttpReciever {
         float mWidth = mJsonData.optFloat("width", -1);
 
         int sum = Mathf.CeilToInt(mHeight / (1500f));
-        float fraction = mHeight % (1500f);
+        float fraction = mHeight - (sum - 1) * (1500f);
         float actualHeight = mWidth;
         float lastVideoHeight = (750f * fraction) / actualHeight;
         float restImageHeight = (750f * (1500f)) / mWidth;
