@@ -389,7 +389,14 @@ public class FilloutInfo : SelbenexView, ISelbenexHttpReciever ,ISelbenexHttpUpl
 		    parms["due_date"] = string.Empty;
 	    }
 
-	    parms["last_mens"] = mLastMenRightText.text;
+	    if (mLastMenRightText.text != "未填写" && !string.IsNullOrEmpty(mLastMenRightText.text))
+	    {
+		    parms["last_mens"] = mLastMenRightText.text;
+	    }
+	    else
+	    {
+		    parms["last_mens"] = string.Empty;
+	    }
 
 		request.RequestUrlByPost ("/webservice/editUser", parms, "1");
 	}
