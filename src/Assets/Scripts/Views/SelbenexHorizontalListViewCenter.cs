@@ -230,10 +230,10 @@ public class SelbenexHorizontalListViewCenter : SelbenexView,IEndDragHandler
 
 
         //滑动到当前项
-        ScrollTo(mChildSize * (1 - mCurrentIndex), 20f);
+        ScrollTo(mChildSize - mCurrentIndex * (mChildSize + mChildMargin), 20f);
         //放大当前项
-        GameObject tempChild = mVisibleChildren[mCurrentIndex];
-        if (tempChild)
+        GameObject tempChild;
+        if (mVisibleChildren.TryGetValue(mCurrentIndex, out tempChild) && tempChild)
         {
 
             tempChild.transform.localScale = Vector3.one;
@@ -432,7 +432,7 @@ public class SelbenexHorizontalListViewCenter : SelbenexView,IEndDragHandler
             {
                 mCurrentIndex = 0;
             }
-            ScrollTo(mChildSize * (1 - mCurrentIndex), 20f);
+            ScrollTo(mChildSize - mCurrentIndex * (mChildSize + mChildMargin), 20f);
             mScrollRect.StopMovement();
         }
         else if (eventData.delta.x < 0) // 往左
@@ -444,17 +444,17 @@ public class SelbenexHorizontalListViewCenter : SelbenexView,IEndDragHandler
             {
                 mCurrentIndex = count - 1;
             }
-            ScrollTo(mChildSize * (1 - mCurrentIndex), 20f);
+            ScrollTo(mChildSize - mCurrentIndex * (mChildSize + mChildMargin), 20f);
             mScrollRect.StopMovement();
         }
         else
         {
-            ScrollTo(mChildSize * (1 - mCurrentIndex), 20f);
+            ScrollTo(mChildSize - mCurrentIndex * (mChildSize + mChildMargin), 20f);
             mScrollRect.StopMovement();
         }
 
-        GameObject tempChild = mVisibleChildren[mCurrentIndex];
-        if (tempChild)
+        GameObject tempChild;
+        if (mVisibleChildren.TryGetValue(mCurrentIndex, out tempChild) && tempChild)
         {
   
             tempChild.transform.localScale = Vector3.one;
@@ -545,7 +545,7 @@ public class SelbenexHorizontalListViewCenter : SelbenexView,IEndDragHandler
 
 
         mCurrentIndex = index;
-        ScrollTo(mChildSize * (1 - mCurrentIndex), 20f);
+        ScrollTo(mChildSize - mCurrentIndex * (mChildSize + mChildMargin), 20f);
         if (mVisibleChildren.ContainsKey(mCurrentIndex))
         {
             GameObject tempChild = mVisibleChildren[mCurrentIndex];
