@@ -176,6 +176,7 @@ public class NewScoreFuWei : SelbenexView,ISelbenexHttpReciever {
             {
                 mInfo.text = "您的腹围偏高，建议您注意休息与饮食，并咨询相关医生哟!";
             }
+            nextPageIndex = 1;
             RequestGeatationRecordList(1);
             HiddenCommitData();
         }
