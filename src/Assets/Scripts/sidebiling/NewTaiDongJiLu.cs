@@ -23,6 +23,7 @@ public class NewTaiDongJiLu : SelbenexView,ISelbenexHttpReciever {
 
     int ClickCount;
     int TaiDongCount;
+    int savedTaiDongCount;
 
     string startTimeYMD;
     string startTimeHMS;
@@ -116,7 +117,7 @@ public class NewTaiDongJiLu : SelbenexView,ISelbenexHttpReciever {
         scripts.mStartTime.text = startTimeYMD;
         scripts.mContinueTime.text = startTimeHMS;
         scripts.mSpaceTime.text = TaiDongCount.ToString();
-        SaveRecord(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),TaiDongCount);
+        SaveRecord(startTimeYMD + " " + startTimeHMS,TaiDongCount);
 
         SelbenexUtil.InsertToParent(mBottomTrans, timePerfab, 1);
         if (mBottomTrans.childCount > 2)
@@ -150,6 +151,7 @@ public class NewTaiDongJiLu : SelbenexView,ISelbenexHttpReciever {
         mjsonData["start_time"] = start;
         mjsonData["duration"] = 3600;
         mjsonData["move_count"] = continueInt;
+        savedTaiDongCount = continueInt;
         mHttpRequest.RequestUrlByPost("/webservice/addFetalmoveRecord", mjsonData, "1");
 
 
@@ -196,15 +198,15 @@ public class NewTaiDongJiLu : SelbenexView,ISelbenexHttpReciever {
         }else if(url.Equals("/webservice/addFetalmoveRecord")){
             ViewManager.inst.ShowToast("记录成功~");
 
-            if(TaiDongCount >= 3 && TaiDongCount <= 5)
+            if(savedTaiDongCount >= 3 && savedTaiDongCount <= 5)
             {
                 mInfoText.text = "胎动正常，准妈妈要记得每天定时监测哟！";
             }
-            else if(TaiDongCount <= 3)
+            else if(savedTaiDongCount <= 3)
             {
                 mInfoText.text = "胎动次数偏低，建议重新监测或咨询医生！";
             }
-            else if(TaiDongCount >= 5)
+            else if(savedTaiDongCount >= 5)
             {
                 mInfoText.text = "胎动次数偏高，建议重新监测或咨询医生！";
             }
