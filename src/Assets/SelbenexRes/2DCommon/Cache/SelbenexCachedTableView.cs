@@ -23,6 +23,9 @@ namespace Selbenex
         private Dictionary<GameObject, List<GameObject>> mCachedChildren = new Dictionary<GameObject, List<GameObject>>();
 
         private List<int> mCacheIndexInfoList = new List<int>();
+
+        //当前正在执行的滚动协程
+        private Coroutine mScrollCoroutine = null;
         #endregion
 
         #region common func
@@ -69,7 +72,12 @@ namespace Selbenex
         /// </summary>
         public void OnScrollToWithIndex(int index)
         {
-            StartCoroutine(StartScrollToIndex(index));
+            if (mScrollCoroutine != null)
+            {
+                StopCoroutine(mScrollCoroutine);
+            }
+            mScrollIndex = 0;
+            mScrollCoroutine = StartCoroutine(StartScrollToIndex(index));
         }
 
         /// <summary>
@@ -225,6 +233,9 @@ namespace Selbenex
             {
                 if (mVisibleChildren.ContainsKey(i))
                 {
+                    var visibleRect = mVisibleChildren[i].GetComponent<RectTransform>();
+                    visibleRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, mItemGameObjectSize[i]);
+                    visibleRect.anchoredPosition3D = new Vector3(visibleRect.anchoredPosition3D.x, -Mathf.Abs(CalculatePosition(i)), 0);
                     continue;
                 }
                 OnCellCreateAtIndex(i);
