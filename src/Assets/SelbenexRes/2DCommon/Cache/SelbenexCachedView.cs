@@ -189,9 +189,9 @@ namespace Selbenex
         protected void SetFooterVisible()
         {
             mShouldHideFooter = mContentSize < mViewportSize;
-            if (mShouldHideFooter && mFooter)
+            if (mFooter)
             {
-                mFooter.SetActive(false);
+                mFooter.SetActive(!mShouldHideFooter);
             }
         }
         
@@ -209,7 +209,7 @@ namespace Selbenex
             mFooterRectTransform.pivot = new Vector2(0.5f, 1);
             mFooterRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, mContentTransform.rect.width);
             mFooterRectTransform.localScale = Vector3.one;
-            mFooterRectTransform.SetParent(mContentTransform);
+            mFooterRectTransform.SetParent(mContentTransform, false);
             mFooterView = mFooter.GetComponent<SelbenexPullLoadingView>();
             mFooterRectTransform.anchoredPosition3D = new Vector3(-mContentTransform.rect.width, 88, 0);
 
@@ -498,7 +498,8 @@ namespace Selbenex
                     break;
                 case ListViewStatus.ClampToItem:
                     {
-                        scrollRect.onValueChanged.Invoke(Vector2.zero);//force update cell
+                        OnCellScrolling(Vector2.zero);//force update cell
+                        scrollRect.onValueChanged.Invoke(Vector2.zero);
                         ScrollContentToPositionAndSetStatus(mClampY, ListViewStatus.Normal);
                     }
                     break;
