@@ -45,6 +45,10 @@ namespace Selbenex
                 go.transform.SetParent(mTransform, false);
             }
             //变换颜色
+            if (mCurrentSelect >= number)
+            {
+                mCurrentSelect = 0;
+            }
             for (int c = 0; c < number; c++)
             {
                 if (c == mCurrentSelect)
