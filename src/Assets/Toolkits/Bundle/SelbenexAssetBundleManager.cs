@@ -54,6 +54,10 @@ namespace Selbenex
         /// 加载缓存队列
         /// </summary>
         private Dictionary<string, AssetBundle> mCachedAssetBundles = new Dictionary<string, AssetBundle>();
+        /// <summary>
+        /// 正在加载中的资源
+        /// </summary>
+        private HashSet<string> mLoadingAssetBundles = new HashSet<string>();
 
         private bool mIsInitialized;
 
@@ -146,6 +150,7 @@ namespace Selbenex
             NotifyError(node, "取消");
             if (node != null)
                 StopCoroutine(node.coroutine);
+            mLoadQueue.Remove(name);
         }
 
         private LoadNode CreateLoadNode(ISelbenexAssetBundleLoaderListener listener, Coroutine coroutine)
@@ -260,12 +265,17 @@ namespace Selbenex
 
                 NotifyProcess(node, processValue * dependencies.Length);
                 yield return InternalLoadAssetBundle(name);
-                NotifySuccess(node, mCachedAssetBundles[name]);
+                AssetBundle assetBundle;
+                if (mCachedAssetBundles.TryGetValue(name, out assetBundle))
+                    NotifySuccess(node, assetBundle);
+                else
+                    NotifyError(node, "加载失败:" + name);
             }
             else
             {
                 Debug.LogError("mRemoteManifest is NULL");
             }
+            mLoadQueue.Remove(name);
         }
 
         private void NotifyError(LoadNode node, string msg)
@@ -294,17 +304,20 @@ namespace Selbenex
 
         private IEnumerator InternalLoadAssetBundle(string name)
         {
+            while (mLoadingAssetBundles.Contains(name))
+                yield return null;
             if (!mCachedAssetBundles.ContainsKey(name))
             {
+                mLoadingAssetBundles.Add(name);
                 if (CheckLocalFile(name))
                 {
                     Debug.Log("加载本地AssetBundle资源:" + name);
-                    yield return InternalLoadLocalAssetBundle(name);
+                    yield return StartCoroutine(InternalLoadLocalAssetBundle(name));
                 }
                 else
                 {
                     Debug.Log("加载远程AssetBundle资源:" + name);
-                    yield return InternalLoadRemoteAssetBundle(name);
+                    yield return StartCoroutine(InternalLoadRemoteAssetBundle(name));
                 }
             }
             else
@@ -322,7 +335,7 @@ namespace Selbenex
         private IEnumerator InternalLoadLocalAssetBundle(string name)
         {
             string path = StorePath + "/" + name;
-            path = path.Replace("/", "\\");
+            path = path.Replace("\\", "/");
             string prefix = "file://";
             //解压缩方式 uint crc参数设置为0   
             WWW www = WWW.LoadFromCacheOrDownload(prefix+path, mRemoteManifest.GetAssetBundleHash(name), 0);
@@ -336,6 +349,7 @@ namespace Selbenex
                 mCachedAssetBundles.Add(name, www.assetBundle);
             }
             www.Dispose();
+            mLoadingAssetBundles.Remove(name);
         }
 
         /// <summary>
