@@ -116,10 +116,10 @@ namespace Selbenex
                     SelbenexTweener.BeginAlphaTween(go, 1, 0, OnTransitionEnd, duration, false, 0f, ac);
                     break;
                 case Transition.FadeHalfIn:
-                    SelbenexTweener.BeginAlphaTween(gameObject, 0, 0.5f, OnTransitionEnd, duration, false, 0f, ac);
+                    SelbenexTweener.BeginAlphaTween(go, 0, 0.5f, OnTransitionEnd, duration, false, 0f, ac);
                     break;
                 case Transition.FadeHalfOut:
-                    SelbenexTweener.BeginAlphaTween(gameObject, 0.5f, 0, OnTransitionEnd, duration, false, 0f, ac);
+                    SelbenexTweener.BeginAlphaTween(go, 0.5f, 0, OnTransitionEnd, duration, false, 0f, ac);
                     break;
                 case Transition.Popup:
                     SelbenexTweener.BeginScaleTween(go, Vector3.zero, Vector3.one, OnTransitionEnd, TRANSTION_SHORT_DURATION, false, 0f, ac);
