@@ -35,6 +35,8 @@ public class SystemSendMsg : SelbenexView, ISelbenexHttpReciever
 
 	private int isAgree;
 
+	private bool isListening;
+
 	private void Start()
 	{
 		this.request = base.gameObject.AddComponent<SelbenexHttpRequest>();
@@ -83,7 +85,11 @@ public class SystemSendMsg : SelbenexView, ISelbenexHttpReciever
 	{
 		if (this.mData.optInt("ConversationType") == 5)
 		{
-			Messenger.AddListener<string>("FRIENF_appply_operation_success", new Callback<string>(this.mOperationSuccess));
+			if (!this.isListening)
+			{
+				Messenger.AddListener<string>("FRIENF_appply_operation_success", new Callback<string>(this.mOperationSuccess));
+				this.isListening = true;
+			}
 			ViewManager.inst.ShowMaskWindow(SelbenexUtil.Instantiate("UIPrefabs/Messege/DialogFriendApply"), this.mData, Transition.PushInFromTop, null, false);
 		}
 		else
@@ -94,6 +100,11 @@ public class SystemSendMsg : SelbenexView, ISelbenexHttpReciever
 
 	private void OnDestroy()
 	{
+		if (this.isListening)
+		{
+			Messenger.RemoveListener<string>("FRIENF_appply_operation_success", new Callback<string>(this.mOperationSuccess));
+			this.isListening = false;
+		}
 	}
 
 	private void OnclickYes(object data)
