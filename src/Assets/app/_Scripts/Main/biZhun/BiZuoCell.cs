@@ -35,7 +35,7 @@ public class BiZuoCell : SelbenexView, ISelbenexHttpReciever
         {
             SelbenexUtil.Log("listData == null ============");
             mDayImageRect1.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 0);
-            mDayImageRect1.GetComponentInParent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 0);
+            ((RectTransform)mDayImageRect1.parent).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 0);
             mDayImageRect1.gameObject.SetActive(false);
             return;
         }
@@ -86,7 +86,7 @@ public class BiZuoCell : SelbenexView, ISelbenexHttpReciever
         }
         float height = (listData.Count+2) * 123;
         mDayImageRect1.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
-        mDayImageRect1.GetComponentInParent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+        ((RectTransform)mDayImageRect1.parent).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
     }
     private void RequestEveryDayData1(string week,string day)
     {
