@@ -155,7 +155,7 @@ namespace Selbenex
 
         private string GetSendMsgOperationId()
         {
-            return (currentOperationId--).ToString();
+            return (currentOperationId++).ToString();
         }
 
         public void RegisterOperationCallback(string OperationId, Callback<string, string> callback)
