@@ -81,8 +81,8 @@ public class ExpertsAnswerAddAsk : SelbenexView, ISelbenexHttpReciever,ISelbenex
         JsonData data = new JsonData();
         data["userid"] = MireDex.userInfo.getUid();
         data["token"] = MireDex.userInfo.getToken();
-        data["title"] = MireDex.userInfo.getToken();
-        data["content"] = MireDex.userInfo.getToken();
+        data["title"] = symptoms.text;
+        data["content"] = symptoms_detail_input.text;
         data["type"] = type;
         data["images"] = images;
         _request.RequestUrlByPost("/webservice/addEnQuestion", data, "1");
@@ -101,8 +101,10 @@ public class ExpertsAnswerAddAsk : SelbenexView, ISelbenexHttpReciever,ISelbenex
             }
             ChangeStatus(images);
         }
-        else if (url.Equals("/webservice/submitMedicalChannel"))
+        else if (url.Equals("/webservice/addEnQuestion"))
         {
+            Messenger.Broadcast("ExpertsAnswerAskSuccess");
+            ViewManager.inst.HideWindow(this.gameObject, null, Transition.PushOutToBottom, null, true, true);
         }
     }
     public void OnRequestError(string url, string status, string msg) {
