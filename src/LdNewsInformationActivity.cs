@@ -135,7 +135,7 @@ public class LdNewsInformationActivity : SelbenexView, ISelbenexHttpReciever
                         JsonData mFirstData = infoList[i];
 
                         Debug.LogError(knowList.Count + "----------------" + knowList.ToJson());
-                        GameObject mPrefabImage = SelbenexUtil.GetPrefab("UIPrefabs/Main/NewsItem");
+                        GameObject mPrefabImage = SelbenexUtil.Instantiate("UIPrefabs/Main/NewsItem");
 
                         NewsItem mNewsItem = mPrefabImage.GetComponent<NewsItem>();
 
@@ -160,7 +160,7 @@ public class LdNewsInformationActivity : SelbenexView, ISelbenexHttpReciever
                         JsonData mFirstData = infoList[i];
 
                         Debug.LogError(knowList.Count + "----------------" + knowList.ToJson());
-                        GameObject mPrefabImage = SelbenexUtil.GetPrefab("UIPrefabs/Main/NewsItem");
+                        GameObject mPrefabImage = SelbenexUtil.Instantiate("UIPrefabs/Main/NewsItem");
 
                         NewsItem mNewsItem = mPrefabImage.GetComponent<NewsItem>();
 

@@ -120,7 +120,7 @@ public class NewNewsInformationActivity : SelbenexView,ISelbenexHttpReciever {
                         JsonData date_itemList = date_list[i]["know_list"];
                         JsonData itemData = date_list[i];
                         Debug.LogError(date_itemList.Count + "----------------" + date_itemList.ToJson());
-                        GameObject p = SelbenexUtil.GetPrefab("UIPrefabs/Main/NewsItem");
+                        GameObject p = SelbenexUtil.Instantiate("UIPrefabs/Main/NewsItem");
                         NewsItem prefab = p.GetComponent<NewsItem>();
 						prefab.mNewsRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (date_itemList.Count - 1) * 138 + 510);
                         mDataList.Add(itemData);
@@ -138,7 +138,7 @@ public class NewNewsInformationActivity : SelbenexView,ISelbenexHttpReciever {
                         if (date_itemList.Count > 0) {
                             Debug.Log(date_itemList.Count + "-23223---------------" + date_itemList.ToJson());
                         }
-                        GameObject p = SelbenexUtil.GetPrefab("UIPrefabs/Main/NewsItem");
+                        GameObject p = SelbenexUtil.Instantiate("UIPrefabs/Main/NewsItem");
                         NewsItem prefab = p.GetComponent<NewsItem>();
 						prefab.mNewsRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (date_itemList.Count - 1) * 138 + 510);
                         mDataList_h.Add(itemData);
