@@ -276,7 +276,7 @@ public class UserSignin : SelbenexView, ISelbenexHttpReciever {
 					string today = DateTime.Now.ToString ("yyyy-MM-dd");
 					DateTime first = new DateTime (listMonth.Year, listMonth.Month, 1);//该列表所属月份的第一天
 					int firstday = (int)first.DayOfWeek;//计算该月第一天是这周的第几天
-					for (int i = 0; i < siginList.Count; i++) {
+					for (int i = 0; Calendar != null && i < siginList.Count; i++) {
 						if (!string.IsNullOrEmpty (siginList [i] ["status"].ToString ())) {
 							int dateIndex = int.Parse (siginList [i] ["sign_day"].ToString ());//获取签到的是这个月中的多少天
 							dateIndex = dateIndex + firstday - 1;//进行偏移，转换成传过来的日历中的天数
@@ -320,6 +320,7 @@ public class UserSignin : SelbenexView, ISelbenexHttpReciever {
 			GameObject DialogToast = SelbenexUtil.Instantiate ("UIPrefabs/Signin/SucessBox");
 			ViewManager.inst.ShowMaskWindow(DialogToast,data, Transition.PushInFromTop, SelbenexTweenCurves.TweenMethod.easeOutBack, true);
 				if (DateForShow.Year != DateTime.Now.Year || DateForShow.Month != DateTime.Now.Month) {
+						DateForShow = DateTime.Now;
 						ShowDate (DateTime.Now.AddMonths (-1), LastMonth.GetChild (LastMonth.childCount - 1));
 						ShowDate (DateTime.Now.AddMonths (1), NextMonth.GetChild (NextMonth.childCount - 1));
 						ShowDate (DateTime.Now, DateGrid);
