@@ -108,6 +108,10 @@ public class NewVideoFragment2 : SelbenexView,ISelbenexHttpReciever
 
 	public void OnRequestError(string url, string status, string msg){
 		RalraRix.HandleError(status, msg);
+		if ("/webservice/getVideoList".Equals (url)) {
+			mListView.NotifyHeaderLoaded ();
+			mListView.NotifyFooterLoaded (false);
+		}
 	}
 
 	#endregion
