@@ -48,6 +48,7 @@ public class SocialSearch:SelbenexHttpRequestView
   void mOnClickSearchBut ()
   {
     contentStr = mSearchInput.text;
+    nextPageIndex = 1;
     RequestListData(1, contentStr);
     Debug.LogError(contentStr);  
   }
