@@ -120,6 +120,7 @@ public class UIDatePicker : SelbenexView
     SelbenexDateText item = monthList.GetCurrentChildByPosY() as SelbenexDateText;
     if (item) {
       mCurrentMonth = item.json.optInt("number");
+      UpdateDayList(mCurrentYear, mCurrentMonth);
     }
     if (OnResult != null) {
       OnResult.Invoke(Year, Month, Day);
@@ -131,6 +132,7 @@ public class UIDatePicker : SelbenexView
     SelbenexDateText item = yearList.GetCurrentChildByPosY() as SelbenexDateText;
     if (item) {
       mCurrentYear = item.json.optInt("number");
+      UpdateDayList(mCurrentYear, mCurrentMonth);
     }
     if (OnResult != null) {
       OnResult.Invoke(Year, Month, Day);
@@ -140,6 +142,9 @@ public class UIDatePicker : SelbenexView
   private void UpdateDayList (int currentYear, int currentMonth)
   {
     int daysInMonth = DateTime.DaysInMonth(currentYear, currentMonth);
+    if (mCurrentDay > daysInMonth) {
+      mCurrentDay = daysInMonth;
+    }
     if (daysInMonth == dayData.Count) {
       return;
     }
