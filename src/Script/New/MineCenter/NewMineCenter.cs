@@ -265,6 +265,7 @@ public class NewMineCenter : SelbenexView, ISelbenexHttpReciever
 
     public void OnRequestError(string url, string status, string msg)
     {
+        RalraRix.HandleError(status, msg);
     }
 
     public void OnRequestStart(string url)
