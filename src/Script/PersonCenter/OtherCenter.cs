@@ -172,6 +172,7 @@ public class OtherCenter : SelbenexHttpRequestView
             //是否是我的孩子 0 不是 1 是
             int is_mychild = mData.optInt("is_mychild");
             is_attention = mData.optInt("is_attention");
+            btn_aboutBaby.GetComponentInChildren<Text>().text = is_attention == 1 ? "取消关注" : "关注";
             //判断是什么时期 1 怀孕中 2 宝贝出生
             string period = mData.optString("period");
 
