@@ -474,7 +474,9 @@ namespace Selbenex
         {
             if (mDialogMask)
             {
-                SelbenexTweener.BeginAlphaTween(mDialogMask, 0.3f, 0f, RemoveDialog);
+                GameObject mask = mDialogMask;
+                mDialogMask = null;
+                SelbenexTweener.BeginAlphaTween(mask, 0.3f, 0f, () => SelbenexUtil.DetachFromParent(mask));
             }
 
             isLoading = false;
@@ -522,7 +524,9 @@ namespace Selbenex
         {
             if (mDialogMask)
             {
-                SelbenexTweener.BeginAlphaTween(mDialogMask, 0.3f, 0f, RemoveInputFieldDialog);
+                GameObject mask = mDialogMask;
+                mDialogMask = null;
+                SelbenexTweener.BeginAlphaTween(mask, 0.3f, 0f, () => SelbenexUtil.DetachFromParent(mask));
             }
 
             isLoading = false;
@@ -660,7 +664,7 @@ namespace Selbenex
                 case "Start":
                 case "UIScene":
                     CanvasScaler.referenceResolution = new Vector2(750, 1334);
-                    Screen.orientation = ScreenOrientation.AutoRotation;
+                    Screen.orientation = ScreenOrientation.Portrait;
                     Screen.autorotateToLandscapeLeft = false;
                     Screen.autorotateToLandscapeRight = false;
                     Screen.autorotateToPortrait = false;
