@@ -57,8 +57,12 @@ public class GameDownloadItem: MonoBehaviour,ISelbenexHttpReciever
 		yield return www;
 		if (!string.IsNullOrEmpty (www.error)) {
 			Debug.Log("本地加载出错：  "+www.error);
+			yield break;
 		}
 		AssetBundle ab=www.assetBundle;
+		if (ab == null) {
+			yield break;
+		}
 		GameObject gameCover= ab.LoadAsset<GameObject>(objName);
 		GameObject Cover =GameObject.Instantiate(gameCover);
 		Cover.GetComponent<GameCover>().GameresData=GameresData;
