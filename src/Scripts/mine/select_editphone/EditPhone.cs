@@ -107,6 +107,10 @@ public class EditPhone : SelbenexView, ISelbenexHttpReciever
             mCodeBut.interactable = true;
             RalraRix.HandleError(status, msg);
         }
+        else if (url.Equals("/webservice/editPhone"))
+        {
+            RalraRix.HandleError(status, msg);
+        }
     }
 
     public void OnRequestSuccess(string url, JsonData data)
