@@ -132,6 +132,10 @@ public class NewVideoFragment1 : SelbenexView,ISelbenexHttpReciever {
 	public void OnRequestError (string url, string status, string msg)
 	{
 		RalraRix.HandleError(status, msg);
+		if ("/webservice/getVideoList".Equals(url)) {
+			mListView.NotifyHeaderLoaded();
+			mListView.NotifyFooterLoaded(false);
+		}
 	}
 
 }
