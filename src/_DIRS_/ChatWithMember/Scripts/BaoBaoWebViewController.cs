@@ -39,5 +39,10 @@ public class BaoBaoWebView : SelbenexView
     void OnDestroy()
     {
         Messenger.RemoveListener<JsonData>("BC_SHOW_BAOBAO_BABY_WEBVIEW", this.ShowData);
+        if (mWebViewObject != null)
+        {
+            Destroy(mWebViewObject.gameObject);
+            mWebViewObject = null;
+        }
     }
 }
