@@ -56,11 +56,31 @@ namespace Selbenex
             {
                 //解析相应
 
-                JsonData jsonData = JsonMapper.ToObject(uwr.downloadHandler.text);
-                string status = (string)jsonData["status"];
-                string msg = jsonData["msg"].ToString();
+                JsonData jsonData = null;
+                string status = null;
+                string msg = null;
 
-                if (status.Equals("0"))
+                try
+                {
+                    jsonData = JsonMapper.ToObject(uwr.downloadHandler.text);
+                    status = (string)jsonData["status"];
+                    msg = jsonData["msg"].ToString();
+                }
+                catch (System.Exception e)
+                {
+                    status = null;
+                    if (Reciever != null)
+                    {
+                        Reciever.OnRequestError(url, "-500", "抱歉，您当前网络状态不佳，请稍后再试~");
+                    }
+                    SelbenexUtil.LogError(e.Message + "  " + e.StackTrace);
+                }
+
+                if (status == null)
+                {
+                    //解析失败时已回调
+                }
+                else if (status.Equals("0"))
                 {
                     if (Reciever != null)
                     {
@@ -87,6 +107,11 @@ namespace Selbenex
                     Reciever.OnRequestError(url, "-1", uwr.error);
                 }
 
+            }
+
+            if (Reciever != null)
+            {
+                Reciever.OnRequestEnd(url);
             }
         }
 
