@@ -200,6 +200,7 @@ namespace Selbenex
                     akeys.Add(key);
                 }
                 Debug.LogError(imgName + " 内存 已有加载中的处理 增加回调  keys   " + akeys.ToJson());
+                yield break;
             }
             else
             {
@@ -404,6 +405,10 @@ namespace Selbenex
 
         void SetImageWithImageCropper(RawImage rawImage, Texture texture)
         {
+            if (texture == null)
+            {
+                return;
+            }
             SelbenexImageCropper selbenexImage = rawImage.GetComponent<SelbenexImageCropper>();
             if (selbenexImage == null)
             {
