@@ -254,7 +254,10 @@ public class LDAnswerActivity : SelbenexView, ISelbenexHttpReciever
                             {
                                 question_status = 1;
                                 Result();
-                                tv_next.text = "下一题";
+                                if (question_status == 3)
+                                {
+                                    AnswerFinish();
+                                }
                                 return;
                             }
                         }
