@@ -72,11 +72,11 @@ public class LookFashionBig : SelbenexView ,IPointerClickHandler
             rectTransform.anchorMax = new Vector2(1, 1);
             if (i == times - 1)
             {
-                rectTransform.sizeDelta = new Vector2(0, -(height - lastContentHeight));
+                rectTransform.sizeDelta = new Vector2(0, -(this.height - lastContentHeight));
             }
             else
             {
-                rectTransform.sizeDelta = new Vector2(0, -(height - mContentHeight));
+                rectTransform.sizeDelta = new Vector2(0, -(this.height - mContentHeight));
             }
             rectTransform.anchoredPosition3D = new Vector2(0, -mContentHeight * i + i );
             rectTransform.localScale = Vector3.one;
@@ -105,6 +105,7 @@ public class LookFashionBig : SelbenexView ,IPointerClickHandler
         float leng1 = Mathf.Sqrt((oP1.x - oP2.x) * (oP1.x - oP2.x) + (oP1.y - oP2.y) * (oP1.y - oP2.y));
         float leng2 = Mathf.Sqrt((nP1.x - nP2.x) * (nP1.x - nP2.x) + (nP1.y - nP2.y) * (nP1.y - nP2.y));
         rectVec = mContentRectform.localScale;
+        sizeValue = 1;
         if (leng2 - leng1 > 2)
         {
             sizeValue =1.03f;
