@@ -307,6 +307,10 @@ namespace Selbenex
                 return;
             }
             mCurrentIndex = index;
+            for (int i = 0; i <= index + 1; i++)
+            {
+                CreateItemOnIndex(i);
+            }
             GameObject currentGO = mCreateItems[mCurrentIndex];
             if (currentGO)
             {
