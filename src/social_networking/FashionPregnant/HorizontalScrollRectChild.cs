@@ -8,6 +8,7 @@ public class HorizontalScrollRectChild:ScrollRect
 
 	public override void OnBeginDrag(PointerEventData eventData) {
 		Vector2 tempVector2 = eventData.delta;
+		isSelf = false;
 		if (horizontal)
 		{
 			if (Mathf.Abs(tempVector2.x) > Mathf.Abs(tempVector2.y))
