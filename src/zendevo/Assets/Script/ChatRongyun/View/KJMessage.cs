@@ -54,6 +54,10 @@ public class KJMessage : SelbenexView, ISelbenexMessageStatusListener
         SelbenexNativeManager.inst.UnregisterOperationCallback(mGetConversationOperationId, mGetConversationListSuccess);
         //移除监听
         Messenger.RemoveListener<int>("rongyunConnectStateChange", mConnectionRYSuccess);
+        if (Messenger.eventTable.ContainsKey("bc_login_success"))
+        {
+            Messenger.RemoveListener("bc_login_success", loginSuccess);
+        }
     }
 
     void mDeleteConversationSuccess(JsonData data)
