@@ -31,7 +31,6 @@ public class KJSendMessage : SelbenexView
         btn_back.onClick.AddListener(mBackEvent);
         et_msg.onValueChanged.AddListener(mEtChangeEvent);
         btn_send.enabled = false;
-        mOtnerSendMsgEvent("hahaha", 111111111);
     }
     void mEtChangeEvent(string str)
     {
