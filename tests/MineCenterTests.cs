@@ -118,7 +118,11 @@ public class MineCenterTests
     {
         string phone = Accounts.Register("abc12345");
         Store store = TestServer.Get().Store;
-        lock (store.Lock) store.ByPhone(phone)["due_date"] = DateTime.Today.AddDays(100).ToString("yyyy-MM-dd");
+        lock (store.Lock)
+        {
+            store.ByPhone(phone)["due_date"] = DateTime.Today.AddDays(100).ToString("yyyy-MM-dd");
+            store.ByPhone(phone)["pregnant_status"] = "3";
+        }
         using (AppSession app = AppSession.LoggedIn(phone))
         {
             app.Do("tap SmallToolBtn");
@@ -140,6 +144,7 @@ public class MineCenterTests
         }
         Assert.Equal("50", Field(phone, "weight"));
         Assert.Equal("28", Field(phone, "cycles"));
+        Assert.Equal("", Field(phone, "last_mens"));
         Assert.Equal("小丽", Field(phone, "nickname"));
     }
 
@@ -174,6 +179,10 @@ public class MineCenterTests
             Assert.Contains("请输入账号~", app.Show());
             app.Do("tap YesBut");
             app.Do("type NewMineCenter/LoginForm/Phone " + phone);
+            app.Do("type NewMineCenter/LoginForm/Password wrong999");
+            app.Do("tap NewMineCenter/LoginForm/LoginBtn");
+            Assert.Contains("密码错误，请重新输入", app.Show());
+            app.Do("wait 3");
             app.Do("type NewMineCenter/LoginForm/Password abc12345");
             app.Do("tap NewMineCenter/LoginForm/LoginBtn");
             string shown = app.Show();
@@ -194,6 +203,10 @@ public class MineCenterTests
             app.Do("tap PhoneBtn");
             app.Do("type EditPhone/Panel/Phone " + newPhone);
             app.Do("tap EditPhone/Panel/GetCodeBtn");
+            app.Do("type EditPhone/Panel/Code 1");
+            app.Do("tap EditPhone/Panel/OkBtn");
+            Assert.Contains("验证码错误", app.Show());
+            app.Do("wait 3");
             app.Do("type EditPhone/Panel/Code " + TestServer.CodeFor(newPhone));
             app.Do("tap EditPhone/Panel/OkBtn");
             Assert.DoesNotContain("EditPhone", app.Show());

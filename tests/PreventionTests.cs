@@ -141,6 +141,8 @@ public class PreventionTests
             Logged(app, "StartCustomerServiceChatFromAndroid");
 
             app.Do("tap Healthy/Btn");
+            app.Do("tap MeirirenwuBtn");
+            Logged(app, "knowledgeListByTimeAxisVersionTwo?type_code=K2011");
             app.Do("tap YunqiyingyangBtn");
             Assert.Matches("Title \"孕期营养\"[\\s\\S]*Title \"孕期营养：每天喝多少牛奶\"", app.Show());
             app.Do("tap knowledgeBaseListCell");

@@ -155,7 +155,9 @@ public class SocialTests
             Assert.Contains("Name \"小红\"", shown);
             Assert.Contains("LastMsg \"你好，小红\"", shown);
             app.Do("tap MessageItem(Clone)");
-            Assert.Contains("Msg \"你好，小红\"", app.Show());
+            shown = app.Show();
+            Assert.Contains("Msg \"你好，小红\"", shown);
+            Assert.DoesNotContain("hahaha", shown);
             app.Do("type Bottom/Input 明天一起去产检吗");
             app.Do("tap Bottom/SendBtn");
             Assert.Contains("Msg \"明天一起去产检吗\"", app.Show());
