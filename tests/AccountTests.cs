@@ -3,7 +3,7 @@ using System.Linq;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>J02, J03: register, log in, the trial notice, forgotten password.</summary>
+/// <summary>Register, log in, the trial notice, forgotten password.</summary>
 public class AccountTests
 {
     static AppSession OnLogin(string dataDir = null)

@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>J07, J08: the gift policy, my policy, claims.</summary>
+/// <summary>The gift policy, my policy, claims.</summary>
 public class InsuranceTests
 {
     const string IdCard = "11010519491231002X";

@@ -5,7 +5,7 @@ using System.Threading;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>J11 medical hub, J12 green channel: from the main screen's third gallery panel.</summary>
+/// <summary>The medical hub and the green channel: from the main screen's third gallery panel.</summary>
 public class MedicalTests
 {
     /// <summary>A session of PHONE (its account prepared by SETUP before login) on the medical hub.</summary>

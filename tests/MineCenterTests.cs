@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>J04 profile and due date, J05 Mine center and settings, sign-in, J06 activation and payment.</summary>
+/// <summary>The profile and due date, Mine center and settings, sign-in, activation and payment.</summary>
 public class MineCenterTests
 {
     static string Field(string phone, string key)

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>J20 daily must-do, J19 prenatal music, J01 the version check.</summary>
+/// <summary>The daily must-do, prenatal music, the version check.</summary>
 public class MustDoTests
 {
     /// <summary>A member in pregnancy week 20, day 3 (the week of content.json's push items), logged in on the main screen.</summary>

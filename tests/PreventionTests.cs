@@ -2,7 +2,7 @@ using System.Linq;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>J09, J10, J22: the prevention hub, ask an expert, articles, search, detail pages and favourites.</summary>
+/// <summary>The prevention hub, ask an expert, articles, search, detail pages and favourites.</summary>
 public class PreventionTests
 {
     /// <summary>A session logged in as a new account in pregnancy status STATUS (2 preparing, 3 pregnant, 4 born), on the main screen.</summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>J14 to J18: the small tools and the pregnancy records, from the main screen's small-tools button.</summary>
+/// <summary>The small tools and the pregnancy records, from the main screen's small-tools button.</summary>
 public class RecordTests
 {
     /// <summary>A new account, DAYS before its due date (none when null), with weight and height, logged in, on the small tools page.</summary>

@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>J23 entertainment and news, J25 shopping mall, J26 friends, J27 messages and chat.</summary>
+/// <summary>Entertainment and news, the shopping mall, friends, messages and chat.</summary>
 public class SocialTests
 {
     static Account User(string phone, string nickname = null)

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-/// <summary>J01: the start, the guide pages the first time, the main screen, the back key.</summary>
+/// <summary>The start, the guide pages the first time, the main screen, the back key.</summary>
 public class StartTests
 {
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in of the app's server: insurance: the gift policy, claims (J07, J08).
+// Stand-in of the app's server: insurance: the gift policy, claims.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;

@@ -1,4 +1,4 @@
-// Stand-in of the app's server: the medical hub and green channel (J11, J12).
+// Stand-in of the app's server: the medical hub and green channel.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;

@@ -1,4 +1,4 @@
-// Stand-in of the app's server: daily must-do, prenatal music, the version check (J20, J19, J01).
+// Stand-in of the app's server: daily must-do, prenatal music, the version check.
 using System.Linq;
 using System.Text.Json.Nodes;
 

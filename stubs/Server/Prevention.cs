@@ -1,4 +1,4 @@
-// Stand-in of the app's server: prevention, expert questions, articles, favourites (J09, J10, J22).
+// Stand-in of the app's server: prevention, expert questions, articles, favourites.
 using System.Linq;
 using System.Text.Json.Nodes;
 

@@ -1,4 +1,4 @@
-// Stand-in of the app's server: the profile, due date, Mine center, settings, activation and payment (J04, J05, J06).
+// Stand-in of the app's server: the profile, due date, Mine center, settings, activation and payment.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in of the app's server: small tools and pregnancy records: contractions, fetal movements, fetal heart, charts (J14 to J18).
+// Stand-in of the app's server: small tools and pregnancy records: contractions, fetal movements, fetal heart, charts.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

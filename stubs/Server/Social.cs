@@ -1,4 +1,4 @@
-// Stand-in of the app's server: entertainment, news, friends, messages (J23, J25, J26, J27).
+// Stand-in of the app's server: entertainment, news, friends, messages.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
