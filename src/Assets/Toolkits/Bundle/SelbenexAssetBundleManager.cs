@@ -312,12 +312,12 @@ namespace Selbenex
                 if (CheckLocalFile(name))
                 {
                     Debug.Log("加载本地AssetBundle资源:" + name);
-                    yield return StartCoroutine(InternalLoadLocalAssetBundle(name));
+                    yield return InternalLoadLocalAssetBundle(name);
                 }
                 else
                 {
                     Debug.Log("加载远程AssetBundle资源:" + name);
-                    yield return StartCoroutine(InternalLoadRemoteAssetBundle(name));
+                    yield return InternalLoadRemoteAssetBundle(name);
                 }
             }
             else
