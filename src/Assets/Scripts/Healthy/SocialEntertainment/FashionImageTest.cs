@@ -38,10 +38,6 @@ public class FashionImageTest : SelbenexCachedListViewItem
 
         if (mHeaderdownloader == null)
         {
-            mHeaderdownloader = image.gameObject.GetComponent<SelbenexImageDownloader>();
-        }
-        if (mHeaderdownloader == null)
-        {
             mHeaderdownloader = image.gameObject.AddComponent<SelbenexImageDownloader>();
         }
         height = mJsonData.optFloat("height", -1) * 750 / mJsonData.optFloat("width", -1);
