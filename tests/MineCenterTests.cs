@@ -146,6 +146,7 @@ public class MineCenterTests
         Assert.Equal("28", Field(phone, "cycles"));
         Assert.Equal("", Field(phone, "last_mens"));
         Assert.Equal("小丽", Field(phone, "nickname"));
+        Assert.Equal("3", Field(phone, "pregnant_status"));
     }
 
     [Fact]

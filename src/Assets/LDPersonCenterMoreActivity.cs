@@ -328,7 +328,7 @@ public class LDPersonCenterMoreActivity : SelbenexView,ISelbenexHttpReciever {
         {
             httpParams["weight"] = et_weight.text;
         }
-        httpParams["pregnant_status"] = "1";
+        httpParams["pregnant_status"] = MireDex.userInfo.getPregnant_status();
         if ("未填写" != tv_baby_time.text && !string.IsNullOrEmpty(tv_baby_time.text))
         {
             httpParams["due_date"] = tv_baby_time.text;

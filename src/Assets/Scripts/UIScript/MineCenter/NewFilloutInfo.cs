@@ -379,7 +379,7 @@ public class FilloutInfo : SelbenexView, ISelbenexHttpReciever ,ISelbenexHttpUpl
 		if (!string.IsNullOrEmpty(et_weight.text)) {
 			parms["weight"] = et_weight.text;
 		}
-		parms["pregnant_status"] = "1";
+		parms["pregnant_status"] = MireDex.userInfo.getPregnant_status();
 	    if (mDueDateRightText.text != "未填写" && !string.IsNullOrEmpty(mDueDateRightText.text))
 	    {
 	        parms["due_date"] =mDueDateRightText.text;
