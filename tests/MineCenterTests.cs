@@ -150,6 +150,30 @@ public class MineCenterTests
     }
 
     [Fact]
+    public void ThePersonCenterPageKeepsTheLastPeriodOfAMemberWithNoStatus()
+    {
+        string phone = Accounts.Register("abc12345"), lastMens = DateTime.Today.AddDays(-180).ToString("yyyy-MM-dd");
+        Store store = TestServer.Get().Store;
+        lock (store.Lock)
+        {
+            store.ByPhone(phone)["due_date"] = DateTime.Today.AddDays(100).ToString("yyyy-MM-dd");
+            store.ByPhone(phone)["last_mens"] = lastMens;
+        }
+        using (AppSession app = AppSession.LoggedIn(phone))
+        {
+            app.Do("tap SmallToolBtn");
+            app.Do("tap HospitalToolsItem2/WeightBtn");
+            app.Do("tap YesBut");
+            Assert.Contains("Value \"" + lastMens + "\"", app.Show());
+            app.Do("type PersonCenterMoreActivity/Height/Input 160");
+            app.Do("type PersonCenterMoreActivity/Weight/Input 50");
+            app.Do("tap PersonCenterMoreActivity/SaveBtn");
+            Assert.DoesNotContain("PersonCenterMoreActivity", app.Show());
+        }
+        Assert.Equal(lastMens, Field(phone, "last_mens"));
+    }
+
+    [Fact]
     public void TheAvatarFromThePhoneIsWhatTheNextLoginAnswers()
     {
         string phone = Accounts.Register("abc12345");

@@ -241,7 +241,7 @@ public class LDPersonCenterMoreActivity : SelbenexView,ISelbenexHttpReciever {
         {
             tv_baby_time.text = userInfo.getDue_date();
         }
-        if (4 < int.Parse(userInfo.getPregnant_status()) || int.Parse(userInfo.getPregnant_status()) < 1)
+        if (string.IsNullOrEmpty(userInfo.getPregnant_status()) || 4 < int.Parse(userInfo.getPregnant_status()) || int.Parse(userInfo.getPregnant_status()) < 1)
         {
             tv_mother_status.text = "未填写";
         }
