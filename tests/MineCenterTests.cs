@@ -99,6 +99,7 @@ public class MineCenterTests
             Assert.Contains("Date \"" + DateTime.Today.ToString("yyyy-MM-dd") + "\"", app.Show());
             app.Do("tap SetBabyDateActivity/SaveBtn");
             Assert.Contains("合理的预产期应该在今天到", app.Show());
+            Assert.Equal("未填写", TextOf(app.Show(), "DueDateBtn", "Right"));
 
             // the calculator: a last period on the 1st of January gives the 8th of October, taken back when it is a fair due date
             app.Do("wait 3");

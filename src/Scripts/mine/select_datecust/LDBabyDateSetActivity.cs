@@ -54,9 +54,6 @@ public class LDBabyDateSetActivity : SelbenexView, ISelbenexHttpReciever
 
     void mClickSaveEvent()
     {
-        if (OnResult != null)
-            OnResult(tv_date.text);
-
         OnClickSetUpMyDueDate();
     }
 
@@ -114,6 +111,8 @@ public class LDBabyDateSetActivity : SelbenexView, ISelbenexHttpReciever
             MireDex.userInfo.setDue_date(tv_date.text);
             MireDex.userInfo.setDue_Day(user.optInt("day"));
             MireDex.userInfo.setDue_Week(user.optInt("week"));
+            if (OnResult != null)
+                OnResult(tv_date.text);
             ViewManager.inst.HideWindow(this.gameObject, null, Transition.PushOutToBottom, null, true, true);
             Messenger.Broadcast("BC_NOTIFY_NEWMAIN_UPDATE_DATA");
         }
