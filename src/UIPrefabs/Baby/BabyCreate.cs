@@ -44,11 +44,11 @@ public class BabyCreate : SelbenexView, ISelbenexHttpReciever
         RequestCreateBaby(
           MireDex.userInfo.getUid(),
           MireDex.userInfo.getToken(),
-          "1",
+          "2",
           inputName.text,
-          "0",
-          ("0000"),
+          toggleNan.isOn ? "1" : toggleNv.isOn ? "2" : "0",
           inputBirthday.text,
+          ("0000"),
           inputRole.text);
     }
 
