@@ -125,6 +125,7 @@ public class GameCtrl : MonoBehaviour,ISelbenexHttpReciever
 	public void SwitchRoom(string roomname,string roomfile){
 		if (null == NowRoom || roomname != NowRoom.RoomName) {
 			if (!RoomFiles.Contains(roomfile)) {
+				RoomFiles.Add(roomfile);
 				StartCoroutine (LoadRoomCo (roomname, roomfile));
 			} 
 
@@ -178,11 +179,10 @@ public class GameCtrl : MonoBehaviour,ISelbenexHttpReciever
 		rt.sizeDelta=Vector2.zero;
 		rt.anchoredPosition = Vector2.zero;
 		rt.SetAsFirstSibling();
-		RoomFiles.Add(roomfile);
 		var item = temp.GetComponent<RoomItem> ();
 		item.gameCtrl = this;
 		Rooms.Add(item);
-		NowRoom = item;
+		item.ReceviveOrder(CurrentRoom.text);
 
 		if (HiddenRoomName!=null) {
 			item.InitProps(HiddenRoomName);
@@ -251,6 +251,8 @@ public class GameCtrl : MonoBehaviour,ISelbenexHttpReciever
 			SetDynamicProps();
 		} else {
 			int addNum=0;
+			DmcProps.Clear();
+			DmcRooms.Clear();
 			for (int a = 0; a < All_DmcProps.Length; a++) {
 				if((All_DmcProps[a].RoomName==str)||(All_DmcProps[a].RoomName==HiddenRoomName)){
 					addNum++;
