@@ -71,12 +71,16 @@ namespace Selbenex
                 Initime = Initime.AddHours(mDelta);
 
                 Hours.text = Initime.ToString("HH");
+
+                Minutes.text = Initime.ToString("mm");
             }
             else
             {
                 Initime = Initime.AddMinutes(mDelta);
 
                 Minutes.text = Initime.ToString("mm");
+
+                Hours.text = Initime.ToString("HH");
             }
         }
     }
